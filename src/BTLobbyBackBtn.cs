@@ -1,0 +1,33 @@
+using UnityEngine;
+
+public class BTLobbyBackBtn : MonoBehaviour {
+	
+	// Use this for initialization
+	void Awake () {
+		
+	}
+
+	void OnClick () {
+		HandleClickAction ();
+	}
+
+	private void HandleClickAction () {
+		GameManager.LoadScene ("TeamSelect");
+	}
+
+	private void ExitToTeamSelect () {
+		GameManager.LoadScene ("TeamSelect");
+	}
+
+	void Update () {
+		if(Application.platform == RuntimePlatform.Android) {
+			// Back button pressed
+			if (Input.GetKey(KeyCode.Escape)) {
+
+				// Re-implementation of onClick
+
+				HandleClickAction ();
+			}
+		}
+	}
+}

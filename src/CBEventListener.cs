@@ -1,0 +1,5 @@
+/// <summary>
+/// Declares no members and adds nothing to MonoBehaviour.
+/// </summary>
+public class CBEventListener : UnityEngine.MonoBehaviour {
+}

@@ -1,0 +1,24 @@
+using UnityEngine;
+
+/// <summary>
+/// Closes the popup that is this button's parent.
+/// </summary>
+public class PopupCancelControl : MonoBehaviour {
+
+	private string popupName;
+	private GameObject Popup;
+
+	// Use this for initialization
+	void Start () {
+		popupName = transform.parent.gameObject.name;
+		// Finds the popup by name, so the first object with that name is the one closed.
+		Popup = GameObject.Find(popupName);
+	}
+
+	void OnClick()
+	{
+		TweenScale.Begin(Popup, 0.5f, Vector3.zero);
+		// Destroys two seconds later, after the half-second shrink has finished.
+		Destroy(Popup, 2f);
+	}
+}

@@ -1,0 +1,10 @@
+public enum StateID
+{
+    /// <summary>
+    /// Zero marks no state. The AI states start at one.
+    /// </summary>
+    NullStateID = 0,
+    KickOffState,
+    DefendingState,
+    AttackingState
+}

@@ -79,7 +79,7 @@ public class Stats : System.IComparable< Stats >
 		SaveStats();
 		
 		if(FB.IsLoggedIn)
-			myTeam.StartCoroutine(AlvaTecProfileManager.Instance.UpdateScore(overallScore, false));
+			myTeam.StartCoroutine(ChopUPProfileManager.Instance.UpdateScore(overallScore, false));
 	}	
 		
 	//for rankings list

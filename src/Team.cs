@@ -7,13 +7,13 @@ using System.Collections.Generic;
 /// </summary>
 public class Team 
 {	
-	[Range(1, 5)]
+	[UnityEngine.Range(1, 5)]
 	public int weightScale;		
-	[Range(1, 5)]
+	[UnityEngine.Range(1, 5)]
 	public int powerScale;	
-	[Range(1, 5)]
+	[UnityEngine.Range(1, 5)]
 	public int frictionScale;	
-	[Range(0, 5)]
+	[UnityEngine.Range(0, 5)]
 	public int spinScale;	
 	public int attribID; 
 	

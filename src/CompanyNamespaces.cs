@@ -1,0 +1,15 @@
+/// <summary>
+/// The company's namespaces, imported by GameState.cs, AudioLegend.cs and
+/// TransactionController.cs. The game's own classes stay in the global namespace.
+/// </summary>
+namespace Com.EvviLia.TableSoccer {
+	internal static class Product {
+		public const string name = "TableSoccer";
+	}
+}
+
+namespace Com.EvviLia.SharedAssets {
+	internal static class Company {
+		public const string name = "EvviLia";
+	}
+}

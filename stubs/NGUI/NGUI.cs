@@ -97,6 +97,7 @@ public class EventDelegate : IRemappable
 
 	MonoBehaviour target;
 	string methodName;
+	object[] parameters;
 	Callback callback;
 
 	public EventDelegate(Callback callback)
@@ -106,10 +107,12 @@ public class EventDelegate : IRemappable
 		methodName = callback.Method.Name;
 	}
 
-	public EventDelegate(MonoBehaviour target, string methodName)
+	// A call set up in the scene, with the arguments NGUI's inspector would hold.
+	public EventDelegate(MonoBehaviour target, string methodName, params object[] parameters)
 	{
 		this.target = target;
 		this.methodName = methodName;
+		this.parameters = parameters;
 	}
 
 	public static void Add(List<EventDelegate> list, Callback callback)
@@ -133,16 +136,18 @@ public class EventDelegate : IRemappable
 		if (target == null) {
 			return;
 		}
+		object[] arguments = parameters ?? new object[0];
 		MethodInfo m = null;
 		for (Type t = target.GetType(); t != null && m == null; t = t.BaseType) {
-			m = t.GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
+			m = Array.Find(t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly),
+				candidate => candidate.Name == methodName && candidate.GetParameters().Length == arguments.Length);
 		}
-		m.Invoke(target, null);
+		m.Invoke(target, arguments);
 	}
 
 	object IRemappable.Remap(Func<UnityEngine.Object, UnityEngine.Object> map)
 	{
-		return target == null ? this : new EventDelegate((MonoBehaviour)map(target), methodName);
+		return (object)target == null ? this : new EventDelegate((MonoBehaviour)map(target), methodName, parameters);
 	}
 }
 

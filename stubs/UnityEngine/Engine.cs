@@ -237,7 +237,7 @@ namespace UnityEngine
 		}
 
 		// direction: 0 this object, 1 this and its parents, -1 this and its children.
-		internal static void SendMessage(GameObject go, string method, object arg, bool hasArg, int direction)
+		internal static void SendMessage(GameObject go, string method, object arg, bool hasArg, int direction, SendMessageOptions options = SendMessageOptions.RequireReceiver)
 		{
 			if (!go.activeInHierarchy) {
 				return;
@@ -266,7 +266,7 @@ namespace UnityEngine
 					}
 				}
 			}
-			if (!received) {
+			if (!received && options == SendMessageOptions.RequireReceiver) {
 				Debug.LogError("SendMessage " + method + " has no receiver on " + go.name);
 			}
 		}
@@ -420,19 +420,45 @@ namespace UnityEngine
 			return copy;
 		}
 
+		// Unity never leaves a serialized string, list or array null.
+		internal static void InitSerialized(Component c)
+		{
+			foreach (FieldInfo f in SerializedFields(c.GetType())) {
+				Type type = f.FieldType;
+				if (f.GetValue(c) != null) {
+					continue;
+				}
+				if (type == typeof(string)) {
+					f.SetValue(c, string.Empty);
+				}
+				else if (type.IsArray && typeof(Object).IsAssignableFrom(type.GetElementType())) {
+					f.SetValue(c, Array.CreateInstance(type.GetElementType(), 0));
+				}
+				else if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) {
+					f.SetValue(c, Activator.CreateInstance(type));
+				}
+			}
+		}
+
+		static IEnumerable<FieldInfo> SerializedFields(Type type)
+		{
+			for (Type t = type; t != typeof(Object); t = t.BaseType) {
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
+					if (!f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField), false))) {
+						yield return f;
+					}
+				}
+			}
+		}
+
 		// Copies what Unity serializes: public and [SerializeField] fields; references into the
 		// copied tree point at the copies.
 		static void CopyFields(Object source, Object target, Dictionary<Object, Object> map)
 		{
-			for (Type t = source.GetType(); t != typeof(Object); t = t.BaseType) {
-				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
-					if (f.IsInitOnly || f.IsNotSerialized || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false))) {
-						continue;
-					}
-					object value;
-					if (CopyValue(f.GetValue(source), f.FieldType, map, out value)) {
-						f.SetValue(target, value);
-					}
+			foreach (FieldInfo f in SerializedFields(source.GetType())) {
+				object value;
+				if (CopyValue(f.GetValue(source), f.FieldType, map, out value)) {
+					f.SetValue(target, value);
 				}
 			}
 		}

@@ -65,6 +65,15 @@ namespace UnityEngine
 		}
 
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
+
+		public static T[] FindObjectsOfType<T>() where T : Object
+		{
+			List<T> found = new List<T>();
+			foreach (GameObject go in Engine.ActiveObjects()) {
+				found.AddRange(go.GetComponents<T>());
+			}
+			return found.ToArray();
+		}
 	}
 
 	public sealed class GameObject : Object
@@ -112,6 +121,7 @@ namespace UnityEngine
 		{
 			Component c = (Component)Activator.CreateInstance(type);
 			c.gameObject = this;
+			Engine.InitSerialized(c);
 			components.Add(c);
 			Engine.ComponentAdded(c);
 			return c;
@@ -168,6 +178,7 @@ namespace UnityEngine
 
 		public void SendMessage(string methodName) { Engine.SendMessage(this, methodName, null, false, 0); }
 		public void SendMessage(string methodName, object value) { Engine.SendMessage(this, methodName, value, true, 0); }
+		public void SendMessage(string methodName, object value, SendMessageOptions options) { Engine.SendMessage(this, methodName, value, value != null, 0, options); }
 		public void SendMessageUpwards(string methodName) { Engine.SendMessage(this, methodName, null, false, 1); }
 		public void SendMessageUpwards(string methodName, object value) { Engine.SendMessage(this, methodName, value, true, 1); }
 		public void BroadcastMessage(string methodName) { Engine.SendMessage(this, methodName, null, false, -1); }
@@ -322,6 +333,12 @@ namespace UnityEngine
 		public void StopAllCoroutines() { Engine.StopCoroutines(this, null, null); }
 
 		public static void print(object message) { Debug.Log(message); }
+	}
+
+	public enum SendMessageOptions
+	{
+		RequireReceiver,
+		DontRequireReceiver
 	}
 
 	public sealed class Coroutine

@@ -70,7 +70,8 @@ public static class Program {
 	}
 
 	static GameObject Named (string name) {
-		GameObject go = GameObject.Find (name);
+		// Objects made at run time carry Unity's "(Clone)" suffix; either name finds them.
+		GameObject go = GameObject.Find (name) ?? GameObject.Find (name + "(Clone)");
 		if (go == null) {
 			throw new ArgumentException ("no active object named " + name);
 		}
@@ -81,7 +82,10 @@ public static class Program {
 		return Camera.main.WorldToScreenPoint (new Vector3 (Number (x), Number (y), 0));
 	}
 
-	static bool Execute (string line, ref int waitFrames) {
+	/// <summary>
+	/// Runs one typed command; false for quit. A wait sets how many frames pass before the next.
+	/// </summary>
+	public static bool Execute (string line, ref int waitFrames) {
 		string[] words = line.Split (new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 		if (words.Length == 0 || words[0].StartsWith ("#")) {
 			return true;
@@ -152,6 +156,12 @@ public static class Program {
 		}
 		foreach (TeamController team in UnityEngine.Object.FindObjectsOfType<TeamController> ()) {
 			text.AppendLine ("  team " + team.playerName + ": " + team.Score + (team.myTurn ? " (to play)" : string.Empty));
+		}
+		foreach (LineRenderer line in UnityEngine.Object.FindObjectsOfType<LineRenderer> ()) {
+			text.AppendLine ("  shot line: " + line.positions[0] + " -> " + line.positions[1]);
+		}
+		foreach (GameObject target in GameObject.FindGameObjectsWithTag ("target")) {
+			text.AppendLine ("  target marker at " + target.transform.position);
 		}
 		foreach (string tag in new[] { "Player1", "Player2", "ball" }) {
 			StringBuilder line = new StringBuilder ();

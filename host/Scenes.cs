@@ -197,6 +197,120 @@ public static class Scenes {
 		Fader (ui);
 	}
 
+	/// <summary>
+	/// The match against the computer. The pitch spans x -8..8 and y -4.5..4.5; the human defends
+	/// the left goal and the computer the right one.
+	/// </summary>
 	static void GameScene (GameObject ui) {
+		GameObject.FindGameObjectWithTag ("MainCamera").AddComponent<CameraControl> ();
+		GameObject pitch = Make ("Pitch");
+		Box<BoxCollider2D> ("Border", pitch, 0, 0, 16, 9, "Pitch", true, "border");
+		Box<BoxCollider2D> ("TopWall", pitch, 0, 5, 21, 1, "Bounds");
+		Box<BoxCollider2D> ("BottomWall", pitch, 0, -5, 21, 1, "Bounds");
+		GameObject[] goals = new GameObject[2];
+		for (int i = 0; i < 2; i++) {
+			int side = i == 0 ? -1 : 1;
+			Box<BoxCollider2D> ("EndWall", pitch, side * 8.5f, 2.95f, 1, 3.1f, "Bounds");
+			Box<BoxCollider2D> ("EndWall", pitch, side * 8.5f, -2.95f, 1, 3.1f, "Bounds");
+			Box<BoxCollider2D> ("GoalSide", pitch, side * 8.75f, 1.65f, 1.5f, 0.5f, "Bounds");
+			Box<BoxCollider2D> ("GoalSide", pitch, side * 8.75f, -1.65f, 1.5f, 0.5f, "Bounds");
+			Box<BoxCollider2D> ("GoalBack", pitch, side * 9.75f, 0, 0.5f, 3.8f, "Bounds");
+			goals[i] = Box<BoxCollider2D> (i == 0 ? "LeftGoal" : "RightGoal", pitch, side * 9.05f, 0, 0.9f, 2.8f, "Default", true, "goal").gameObject;
+		}
+		Regions (pitch);
+
+		GameObject hud = Make ("HUD", ui);
+		GameObject game = Make ("GameController", null, "GameController");
+		string[] sounds = { "Music", "StartGame", "Penalty", "GameOver", "Goal" };
+		AudioSource[] sources = new AudioSource[sounds.Length];
+		for (int i = 0; i < sounds.Length; i++) {
+			sources[i] = Sound (Make (sounds[i], game), sounds[i], i == 0 ? 120f : 2f);
+		}
+		GameControllerImpl controller = game.AddComponent<GameControllerImpl> ();
+		controller.audioSources = sources;
+		controller.ballPrefab = ballPrefab;
+		controller.nextPlay = Label ("NextPlay", hud, string.Empty);
+		controller.countDownLabel = Label ("CountDown", hud, string.Empty);
+		controller.PauseMenuPrefab = Prefab ("PauseMenu", menu => {
+			Label ("Paused", menu, "Paused", "PopupMsg");
+			Button (menu, "ResumeButton", "Resume", controller, "ResumeGame", true);
+			Button (menu, "ExitButton", "Exit", controller, "ExitGame");
+		});
+		controller.GameOverPanel = Prefab ("WinPanel", panel => GameOverPanel (panel, "You Win!"));
+		controller.loseGOPanel = Prefab ("LosePanel", panel => GameOverPanel (panel, "Game Over"));
+		controller.GameStatsPanel = statsPanel;
+		// The controls hide while the player aims; scores and clocks stay in view.
+		GameObject controls = Make ("Controls", hud);
+		Button (controls, "PauseButton", "Pause", controller, "PauseGame", true);
+
+		UIManager manager = game.AddComponent<UIManager> ();
+		manager.uiPanel = controls;
+		manager.playerNameLabels = new[] { Label ("Player1Name", hud, string.Empty), Label ("Player2Name", hud, string.Empty) };
+		manager.playerScoreLabels = new[] { Label ("Player1Score", hud, string.Empty), Label ("Player2Score", hud, string.Empty) };
+		manager.timerLabel = Label ("Timer", hud, string.Empty);
+		manager.infoMessage = Label ("InfoMessage", ui, string.Empty);
+
+		TeamController human = Make ("HumanTeam", game).AddComponent<TeamControllerImpl> ();
+		TeamController computer = Make ("ComputerTeam", game).AddComponent<AITeamController> ();
+		foreach (TeamController team in new[] { human, computer }) {
+			team.goal = goals[team == human ? 0 : 1];
+			team.playerPrefab = playerPrefab;
+			team.shotLinePrefab = shotLinePrefab;
+		}
+		Tutorial ();
+		Fader (ui);
+	}
+
+	/// <summary>
+	/// A 4 x 3 grid over the pitch plus the human's goal mouth. The scores favour the computer
+	/// (attacking toward -x): the ball near the human's goal, attackers forward, defenders and
+	/// keeper back toward the right goal.
+	/// </summary>
+	static void Regions (GameObject pitch) {
+		int[] ball = { 10, 6, 3, 1 }, attack = { 4, 5, 3, 1 }, defend = { 0, 1, 4, 5 }, keeper = { 0, 0, 0, 10 };
+		GameObject regions = Make ("Regions", pitch);
+		for (int column = 0; column < 4; column++) {
+			for (int row = 0; row < 3; row++) {
+				int centre = row == 1 ? 1 : 0;
+				RegionScores scores = Box<RegionScores> ("Region", regions, -6 + 4 * column, -3 + 3 * row, 4, 3, "Regions", true);
+				scores.ballScore = ball[column] - (1 - centre) * (ball[column] / 3);
+				scores.attackScore = attack[column] + centre;
+				scores.defendScore = defend[column];
+				scores.keeperScore = keeper[column] * (centre == 1 ? 1 : 0) + (column == 3 ? 3 : 0);
+			}
+		}
+		Box<RegionScores> ("GoalMouth", regions, -8.75f, 0, 1.5f, 2.8f, "Regions", true).ballScore = 20;
+	}
+
+	static void GameOverPanel (GameObject panel, string title) {
+		Label ("Title", panel, title);
+		Label ("ScoreLine", panel, string.Empty, "GOScoreLine");
+		Label ("Winner", panel, string.Empty, "GOWinnerLabel");
+		Button<GoToLBControl> (panel, "Stats");
+		Button<TMBackButton> (panel, "Menu");
+	}
+
+	// The first-run tutorial; it turns itself off when the player has seen it.
+	static void Tutorial () {
+		DemoController demo = Make ("DemoController", null, "DemoController").AddComponent<DemoController> ();
+		demo.finger = Prefab ("Finger", finger => {
+			finger.AddComponent<SpriteRenderer> ().sprite = Sprite ("Finger");
+			finger.AddComponent<Animator> ();
+			finger.AddComponent<FingerController> ();
+		});
+		demo.player = playerPrefab;
+		demo.ball = ballPrefab;
+		demo.title = Prefab ("TutorialTitle", title => title.AddComponent<UILabel> ().text = "How to play");
+		demo.instructions = Prefab ("Instructions", label => label.AddComponent<UILabel> ());
+		demo.nextButton = Prefab ("TutNextControl", button => TutorialButton<TutNextControl> (button, "Next"));
+		demo.skipButton = Prefab ("TutSkipControl", button => TutorialButton<TutSkipControl> (button, "Skip"));
+		demo.shotLine = shotLinePrefab;
+	}
+
+	static void TutorialButton<T> (GameObject button, string caption) where T : MonoBehaviour {
+		button.AddComponent<UISprite> ();
+		button.AddComponent<UIButton> ();
+		Label ("Label", button, caption);
+		button.AddComponent<T> ();
 	}
 }

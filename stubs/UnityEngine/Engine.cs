@@ -574,6 +574,9 @@ namespace UnityEngine
 				sceneLoader(scene);
 				Application.loadedLevelName = scene;
 			}
+			catch (Exception e) {
+				Debug.LogException(e);
+			}
 			finally {
 				suspended--;
 			}

@@ -1,0 +1,56 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+// The engine stand-in is one static world, so tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Starts every test from a fresh install: no objects, empty preferences, default settings and
+/// flags. Tests drive the game with the host's own typed commands and frames.
+/// </summary>
+public abstract class GameTest
+{
+	static GameTest()
+	{
+		Debug.echo = false;
+		Scenes.Register();
+	}
+
+	protected GameTest()
+	{
+		Engine.Reset();
+		PlayerPrefs.DeleteAll();
+		Debug.errors.Clear();
+		GameManager.settings = new Settings();
+		GameManager.isBluetooth = GameManager.isServer = GameManager.isLeague = GameManager.isOnline = false;
+		TeamSelectController.selectedTeam = 0;
+	}
+
+	/// <summary>Runs host commands, each followed by a frame (a wait by its frames).</summary>
+	protected static void Do(params string[] commands)
+	{
+		foreach (string command in commands) {
+			int frames = 0;
+			Program.Execute(command, ref frames);
+			Engine.Step(Math.Max(1, frames));
+		}
+	}
+
+	protected static void Load(string scene)
+	{
+		Do("load " + scene);
+		Engine.Step();
+	}
+
+	protected static T Find<T>(string name) where T : Component
+	{
+		GameObject go = GameObject.Find(name) ?? GameObject.Find(name + "(Clone)");
+		return go == null ? null : go.GetComponent<T>();
+	}
+
+	protected static string Text(string label)
+	{
+		return Find<UILabel>(label).text;
+	}
+}

@@ -25,6 +25,7 @@ public abstract class GameTest
 		GameManager.settings = new Settings();
 		GameManager.isBluetooth = GameManager.isServer = GameManager.isLeague = GameManager.isOnline = false;
 		TeamSelectController.selectedTeam = 0;
+		GameManager.PlayerTeamAttributes = GameManager.AITeamAttributes = null;
 	}
 
 	/// <summary>Runs host commands, each followed by a frame (a wait by its frames).</summary>

@@ -78,6 +78,7 @@ namespace UnityEngine
 			pendingScene = null;
 			fixedAccumulator = 0;
 			Time.timeScale = 1f;
+			Application.quitRequested = false;
 			Input.Release();
 			Network.Disconnect();
 		}

@@ -97,7 +97,7 @@ namespace UnityEngine
 	{
 		public static RuntimePlatform platform = RuntimePlatform.Android;
 		public static string loadedLevelName { get; internal set; }
-		public static bool quitRequested { get; private set; }
+		public static bool quitRequested { get; internal set; }
 		// The host prints or opens what the game asks to open.
 		public static Action<string> urlOpened = url => Console.WriteLine("[OpenURL] " + url);
 

@@ -7,9 +7,10 @@ using Xunit;
 
 /// <summary>
 /// Starts every test from a fresh install: no objects, empty preferences, default settings and
-/// flags. Tests drive the game with the host's own typed commands and frames.
+/// flags. Tests drive the game with the host's own typed commands and frames, and fail when a
+/// script logged an error or threw.
 /// </summary>
-public abstract class GameTest
+public abstract class GameTest : IDisposable
 {
 	static GameTest()
 	{
@@ -26,6 +27,11 @@ public abstract class GameTest
 		GameManager.isBluetooth = GameManager.isServer = GameManager.isLeague = GameManager.isOnline = false;
 		TeamSelectController.selectedTeam = 0;
 		GameManager.PlayerTeamAttributes = GameManager.AITeamAttributes = null;
+	}
+
+	public void Dispose()
+	{
+		Assert.Empty(Debug.errors);
 	}
 
 	/// <summary>Runs host commands, each followed by a frame (a wait by its frames).</summary>

@@ -63,6 +63,7 @@ namespace UnityEngine
 		// Bounciness of every contact.
 		const float restitution = 0.8f;
 		const float sleepSpeed = 0.01f;
+		const float maxTravel = 0.1f;
 		static readonly bool[,] ignored = new bool[32, 32];
 		static readonly HashSet<long> touching = new HashSet<long>();
 		static readonly Dictionary<Collider2D, int> ids = new Dictionary<Collider2D, int>();
@@ -94,6 +95,7 @@ namespace UnityEngine
 		{
 			List<Collider2D> colliders = Colliders();
 			List<Rigidbody2D> bodies = new List<Rigidbody2D>();
+			float fastest = 0;
 			foreach (GameObject go in Engine.ActiveObjects()) {
 				Rigidbody2D body = go.GetComponent<Rigidbody2D>();
 				if (body == null) {
@@ -107,11 +109,23 @@ namespace UnityEngine
 				if (body.velocity.magnitude < sleepSpeed) {
 					body.velocity = Vector2.zero;
 				}
-				body.transform.position += (Vector3)(body.velocity * dt);
-				if (body.angularVelocity != 0) {
-					body.transform.Rotate(new Vector3(0, 0, body.angularVelocity * dt));
-				}
+				fastest = Math.Max(fastest, body.velocity.magnitude);
 			}
+			// Fast bodies move in short sub-steps, so a kick cannot pass through what it hits.
+			int steps = Math.Min(10, Math.Max(1, (int)Math.Ceiling(fastest * dt / maxTravel)));
+			for (int step = 0; step < steps; step++) {
+				foreach (Rigidbody2D body in bodies) {
+					body.transform.position += (Vector3)(body.velocity * (dt / steps));
+					if (body.angularVelocity != 0) {
+						body.transform.Rotate(new Vector3(0, 0, body.angularVelocity * dt / steps));
+					}
+				}
+				Collide(colliders);
+			}
+		}
+
+		static void Collide(List<Collider2D> colliders)
+		{
 			HashSet<long> now = new HashSet<long>();
 			List<KeyValuePair<Collider2D, Collider2D>> entered = new List<KeyValuePair<Collider2D, Collider2D>>();
 			for (int i = 0; i < colliders.Count; i++) {

@@ -7,25 +7,11 @@ using UnityEngine;
 public class AudioManager : Singleton<AudioManager> {
 
 	public AudioSource PlayMusic (AudioClip clip, float volume) {
-		AudioSource source = FreeSource ();
-		source.clip = clip;
-		source.volume = volume;
-		source.loop = true;
-		if (GameManager.settings.musicOn) {
-			source.Play ();
-		}
-		return source;
+		return Play (clip, volume, true, GameManager.settings.musicOn);
 	}
 
 	public AudioSource PlayVoiceOver (AudioClip clip, float volume) {
-		AudioSource source = FreeSource ();
-		source.clip = clip;
-		source.volume = volume;
-		source.loop = false;
-		if (GameManager.settings.soundFxOn) {
-			source.Play ();
-		}
-		return source;
+		return Play (clip, volume, false, GameManager.settings.soundFxOn);
 	}
 
 	/// <summary>
@@ -49,6 +35,17 @@ public class AudioManager : Singleton<AudioManager> {
 		if (source != null) {
 			source.Stop ();
 		}
+	}
+
+	private AudioSource Play (AudioClip clip, float volume, bool loop, bool on) {
+		AudioSource source = FreeSource ();
+		source.clip = clip;
+		source.volume = volume;
+		source.loop = loop;
+		if (on) {
+			source.Play ();
+		}
+		return source;
 	}
 
 	private AudioSource FreeSource () {

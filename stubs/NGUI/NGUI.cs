@@ -168,9 +168,10 @@ public abstract class UITweener : MonoBehaviour
 	public float duration;
 	public float factor;
 
-	protected static T Begin<T>(GameObject go, float duration) where T : UITweener
+	protected static T Begin<T>(GameObject go, float duration, Action<T> setTarget) where T : UITweener
 	{
 		T tween = go.GetComponent<T>() ?? go.AddComponent<T>();
+		setTarget(tween);
 		tween.duration = duration;
 		tween.factor = 0;
 		tween.Capture();
@@ -201,9 +202,7 @@ public class TweenScale : UITweener
 
 	public static TweenScale Begin(GameObject go, float duration, Vector3 scale)
 	{
-		TweenScale tween = go.GetComponent<TweenScale>() ?? go.AddComponent<TweenScale>();
-		tween.to = scale;
-		return Begin<TweenScale>(go, duration);
+		return Begin<TweenScale>(go, duration, tween => tween.to = scale);
 	}
 
 	protected override void Capture() { from = transform.localScale; }
@@ -216,9 +215,7 @@ public class TweenPosition : UITweener
 
 	public static TweenPosition Begin(GameObject go, float duration, Vector3 position)
 	{
-		TweenPosition tween = go.GetComponent<TweenPosition>() ?? go.AddComponent<TweenPosition>();
-		tween.to = position;
-		return Begin<TweenPosition>(go, duration);
+		return Begin<TweenPosition>(go, duration, tween => tween.to = position);
 	}
 
 	protected override void Capture() { from = transform.localPosition; }
@@ -231,9 +228,7 @@ public class TweenRotation : UITweener
 
 	public static TweenRotation Begin(GameObject go, float duration, Quaternion rotation)
 	{
-		TweenRotation tween = go.GetComponent<TweenRotation>() ?? go.AddComponent<TweenRotation>();
-		tween.to = rotation;
-		return Begin<TweenRotation>(go, duration);
+		return Begin<TweenRotation>(go, duration, tween => tween.to = rotation);
 	}
 
 	protected override void Capture() { from = transform.localRotation; }
@@ -246,9 +241,7 @@ public class TweenColor : UITweener
 
 	public static TweenColor Begin(GameObject go, float duration, Color color)
 	{
-		TweenColor tween = go.GetComponent<TweenColor>() ?? go.AddComponent<TweenColor>();
-		tween.to = color;
-		return Begin<TweenColor>(go, duration);
+		return Begin<TweenColor>(go, duration, tween => tween.to = color);
 	}
 
 	UIWidget widget { get { return GetComponent<UIWidget>(); } }

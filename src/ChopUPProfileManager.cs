@@ -45,11 +45,11 @@ public class ChopUPProfileManager : Singleton<ChopUPProfileManager> {
 		form.AddField("name", UserProfile.GetUserName());
 		form.AddField("device", GameManager.uniqueId);
 		WWW www = new WWW(serverUrl + path, form);
-		StartCoroutine(LogError(www));
+		StartCoroutine(ReportFailure(www));
 		return www;
 	}
 
-	IEnumerator LogError(WWW www)
+	IEnumerator ReportFailure(WWW www)
 	{
 		yield return www;
 		if(www.error != null)

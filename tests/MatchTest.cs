@@ -122,6 +122,8 @@ public class MatchTest : GameTest
 		Assert.Equal("0", Text("Player2Score"));
 		Assert.Equal(0, computer.Score);
 		Assert.Equal("GOAL!!!", Text("InfoMessage"));
+		// The scorer's turn ends with the goal: no shot during the celebration.
+		Assert.False(human.myTurn);
 		Do("wait 0.1");
 		Assert.NotEqual(Quaternion.identity, Camera.main.transform.rotation);
 

@@ -93,10 +93,15 @@ namespace UnityEngine
 
 		internal static void Simulate(float dt)
 		{
-			List<Collider2D> colliders = Colliders();
+			List<Collider2D> colliders = new List<Collider2D>();
 			List<Rigidbody2D> bodies = new List<Rigidbody2D>();
 			float fastest = 0;
 			foreach (GameObject go in Engine.ActiveObjects()) {
+				foreach (Collider2D c in go.GetComponents<Collider2D>()) {
+					if (c.enabled) {
+						colliders.Add(c);
+					}
+				}
 				Rigidbody2D body = go.GetComponent<Rigidbody2D>();
 				if (body == null) {
 					continue;

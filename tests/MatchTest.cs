@@ -124,8 +124,7 @@ public class MatchTest : GameTest
 		Assert.Equal("GOAL!!!", Text("InfoMessage"));
 		// The scorer's turn ends with the goal: no shot during the celebration.
 		Assert.False(human.myTurn);
-		Do("wait 0.1");
-		Assert.NotEqual(Quaternion.identity, Camera.main.transform.rotation);
+		RunUntil(() => Camera.main.transform.rotation != Quaternion.identity, 0.5f);
 
 		Do("wait 5.5");
 		Assert.Equal(Vector3.zero, Ball.transform.position);

@@ -48,10 +48,11 @@ public class TeamControllerImpl : TeamController {
 	}
 
 	/// <summary>
-	/// Waits until the kicked counter comes to rest, then lets the game controller hand over the
-	/// turn once the ball has stopped too.
+	/// One shot a turn: the team stops playing, waits until the kicked counter comes to rest, then
+	/// lets the game controller hand over the turn once the ball has stopped too.
 	/// </summary>
 	protected override IEnumerator SignalPlayCompleted () {
+		myTurn = false;
 		yield return new WaitForSeconds (0.5f);
 		while (currPlayer != null && currPlayer.GetComponent<Rigidbody2D> ().velocity.magnitude > 0.05f) {
 			yield return new WaitForSeconds (0.5f);

@@ -90,6 +90,7 @@ public class MatchTest : GameTest
 		Assert.Null(GameObject.FindObjectOfType<LineRenderer>());
 		Vector2 velocity = striker.GetComponent<Rigidbody2D>().velocity;
 		Assert.True(velocity.x > 0 && velocity.y < 0);
+		Assert.False(human.myTurn);
 		RunUntil(() => Ball.GetComponent<Rigidbody2D>().velocity.magnitude > 1, 1);
 		RunUntil(() => Text("NextPlay") == "Next Play: " + computer.playerName, 20);
 		Assert.True(Ball.GetComponent<Rigidbody2D>().velocity.magnitude <= 0.05f);
@@ -122,8 +123,6 @@ public class MatchTest : GameTest
 		Assert.Equal("0", Text("Player2Score"));
 		Assert.Equal(0, computer.Score);
 		Assert.Equal("GOAL!!!", Text("InfoMessage"));
-		// The scorer's turn ends with the goal: no shot during the celebration.
-		Assert.False(human.myTurn);
 		RunUntil(() => Camera.main.transform.rotation != Quaternion.identity, 0.5f);
 
 		Do("wait 5.5");

@@ -161,7 +161,10 @@ public static class Program {
 			text.AppendLine ("  shot line: " + line.positions[0] + " -> " + line.positions[1]);
 		}
 		foreach (GameObject target in GameObject.FindGameObjectsWithTag ("target")) {
-			text.AppendLine ("  target marker at " + target.transform.position);
+			// A ghost's copy of a marker has no sprite: nobody sees it.
+			if (target.GetComponent<SpriteRenderer> ().sprite != null) {
+				text.AppendLine ("  target marker at " + target.transform.position);
+			}
 		}
 		foreach (string tag in new[] { "Player1", "Player2", "ball" }) {
 			StringBuilder line = new StringBuilder ();

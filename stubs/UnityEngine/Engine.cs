@@ -226,15 +226,18 @@ namespace UnityEngine
 			}
 		}
 
-		internal static void Call(MonoBehaviour mb, string method, object arg = null, bool hasArg = false)
+		// Runs the method if the script has it (an IEnumerator result as a coroutine); false if not.
+		internal static bool Call(MonoBehaviour mb, string method, object arg = null, bool hasArg = false)
 		{
 			MethodInfo m = FindMethod(mb.GetType(), method, hasArg, arg);
-			if (m != null) {
-				IEnumerator routine = Invoke(mb, m, arg) as IEnumerator;
-				if (routine != null) {
-					StartCoroutine(mb, routine, null);
-				}
+			if (m == null) {
+				return false;
 			}
+			IEnumerator routine = Invoke(mb, m, arg) as IEnumerator;
+			if (routine != null) {
+				StartCoroutine(mb, routine, null);
+			}
+			return true;
 		}
 
 		// direction: 0 this object, 1 this and its parents, -1 this and its children.
@@ -257,14 +260,7 @@ namespace UnityEngine
 			bool received = false;
 			foreach (GameObject target in targets) {
 				foreach (MonoBehaviour mb in target.GetComponents<MonoBehaviour>()) {
-					MethodInfo m = FindMethod(mb.GetType(), method, hasArg, arg);
-					if (m != null) {
-						received = true;
-						IEnumerator routine = Invoke(mb, m, arg) as IEnumerator;
-						if (routine != null) {
-							StartCoroutine(mb, routine, null);
-						}
-					}
+					received |= Call(mb, method, arg, hasArg);
 				}
 			}
 			if (!received && options == SendMessageOptions.RequireReceiver) {

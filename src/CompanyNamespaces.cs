@@ -3,13 +3,7 @@
 /// TransactionController.cs. The game's own classes stay in the global namespace.
 /// </summary>
 namespace Com.EvviLia.TableSoccer {
-	internal static class Product {
-		public const string name = "TableSoccer";
-	}
 }
 
 namespace Com.EvviLia.SharedAssets {
-	internal static class Company {
-		public const string name = "EvviLia";
-	}
 }

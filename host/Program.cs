@@ -20,6 +20,12 @@ public static class Program {
 			if (args[i] == "--prefs" && i + 1 < args.Length) {
 				prefs = args[++i];
 			}
+			else if (args[i] == "--link" && i + 1 < args.Length) {
+				// The Bluetooth link's setting, address:port.
+				string[] link = args[++i].Split (':');
+				Scenes.linkAddress = link[0];
+				Scenes.linkPort = int.Parse (link[1], CultureInfo.InvariantCulture);
+			}
 			else {
 				script = args[i];
 			}

@@ -16,7 +16,13 @@ public static class Scenes {
 		{ "SettingsScene", SettingsScene },
 		{ "Credits", Credits },
 		{ "GameScene", GameScene },
+		{ "BluetoothLobby", BluetoothLobby },
+		{ "BTGameScene", BTGameScene },
 	};
+
+	/// <summary>The Bluetooth link's setting: where the hosting phone listens (this machine).</summary>
+	public static string linkAddress = "localhost";
+	public static int linkPort = 25000;
 
 	public static GameObject playerPrefab, ballPrefab, shotLinePrefab, statsPanel, notificationPopup;
 
@@ -202,6 +208,51 @@ public static class Scenes {
 	/// the left goal and the computer the right one.
 	/// </summary>
 	static void GameScene (GameObject ui) {
+		GameObject[] goals = Pitch ("goal", "goal");
+		GameObject game = Match<GameControllerImpl> (ui);
+		TeamController human = Make ("HumanTeam", game).AddComponent<TeamControllerImpl> ();
+		TeamController computer = Make ("ComputerTeam", game).AddComponent<AITeamController> ();
+		foreach (TeamController team in new[] { human, computer }) {
+			team.goal = goals[team == human ? 0 : 1];
+			team.playerPrefab = playerPrefab;
+			team.shotLinePrefab = shotLinePrefab;
+		}
+		Tutorial ();
+		Fader (ui);
+	}
+
+	static void BluetoothLobby (GameObject ui) {
+		BTLobbyController lobby = Make ("BTLobbyController").AddComponent<BTLobbyController> ();
+		lobby.address = linkAddress;
+		lobby.port = linkPort;
+		lobby.status = Label ("Status", ui, "Host a game, or join the other phone's.");
+		Button (ui, "HostButton", "Host", lobby, "Host");
+		Button (ui, "JoinButton", "Join", lobby, "Join");
+		Button<BTLobbyBackBtn> (ui, "Back");
+		Fader (ui);
+	}
+
+	/// <summary>
+	/// The Bluetooth match: this phone's team and a proxy for the other phone's. The hosting phone
+	/// plays from the left goal (goal1), the joining one from the right (goal2).
+	/// </summary>
+	static void BTGameScene (GameObject ui) {
+		Pitch ("goal1", "goal2");
+		GameObject game = Match<BTGameController> (ui);
+		game.AddComponent<NetworkView> ();
+		BTTeamController own = Make ("BTTeamController", game).AddComponent<BTTeamController> ();
+		BTTeamController proxy = Make ("BTTeamControllerProxy", game).AddComponent<BTTeamControllerProxy> ();
+		foreach (BTTeamController team in new[] { own, proxy }) {
+			team.playerPrefab = playerPrefab;
+			team.shotLinePrefab = shotLinePrefab;
+		}
+		// The game controller turns it on when it starts.
+		proxy.enabled = false;
+		Fader (ui);
+	}
+
+	// The pitch, its walls and the two goals (left, right) with their tags.
+	static GameObject[] Pitch (string leftGoalTag, string rightGoalTag) {
 		GameObject.FindGameObjectWithTag ("MainCamera").AddComponent<CameraControl> ();
 		GameObject pitch = Make ("Pitch");
 		Box<BoxCollider2D> ("Border", pitch, 0, 0, 16, 9, "Pitch", true, "border");
@@ -215,10 +266,14 @@ public static class Scenes {
 			Box<BoxCollider2D> ("GoalSide", pitch, side * 8.75f, 1.65f, 1.5f, 0.5f, "Bounds");
 			Box<BoxCollider2D> ("GoalSide", pitch, side * 8.75f, -1.65f, 1.5f, 0.5f, "Bounds");
 			Box<BoxCollider2D> ("GoalBack", pitch, side * 9.75f, 0, 0.5f, 3.8f, "Bounds");
-			goals[i] = Box<BoxCollider2D> (i == 0 ? "LeftGoal" : "RightGoal", pitch, side * 9.05f, 0, 0.9f, 2.8f, "Default", true, "goal").gameObject;
+			goals[i] = Box<BoxCollider2D> (i == 0 ? "LeftGoal" : "RightGoal", pitch, side * 9.05f, 0, 0.9f, 2.8f, "Default", true, i == 0 ? leftGoalTag : rightGoalTag).gameObject;
 		}
 		Regions (pitch);
+		return goals;
+	}
 
+	// The GameController object with its sounds, the HUD, pause menu and game-over panels.
+	static GameObject Match<T> (GameObject ui) where T : GameController {
 		GameObject hud = Make ("HUD", ui);
 		GameObject game = Make ("GameController", null, "GameController");
 		string[] sounds = { "Music", "StartGame", "Penalty", "GameOver", "Goal" };
@@ -226,7 +281,7 @@ public static class Scenes {
 		for (int i = 0; i < sounds.Length; i++) {
 			sources[i] = Sound (Make (sounds[i], game), sounds[i], i == 0 ? 120f : 2f);
 		}
-		GameControllerImpl controller = game.AddComponent<GameControllerImpl> ();
+		T controller = game.AddComponent<T> ();
 		controller.audioSources = sources;
 		controller.ballPrefab = ballPrefab;
 		controller.nextPlay = Label ("NextPlay", hud, string.Empty);
@@ -249,16 +304,7 @@ public static class Scenes {
 		manager.playerScoreLabels = new[] { Label ("Player1Score", hud, string.Empty), Label ("Player2Score", hud, string.Empty) };
 		manager.timerLabel = Label ("Timer", hud, string.Empty);
 		manager.infoMessage = Label ("InfoMessage", ui, string.Empty);
-
-		TeamController human = Make ("HumanTeam", game).AddComponent<TeamControllerImpl> ();
-		TeamController computer = Make ("ComputerTeam", game).AddComponent<AITeamController> ();
-		foreach (TeamController team in new[] { human, computer }) {
-			team.goal = goals[team == human ? 0 : 1];
-			team.playerPrefab = playerPrefab;
-			team.shotLinePrefab = shotLinePrefab;
-		}
-		Tutorial ();
-		Fader (ui);
+		return game;
 	}
 
 	/// <summary>

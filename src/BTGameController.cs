@@ -60,9 +60,8 @@ public class BTGameController : GameController{
 		}
 		Debug.Log ("==SendToRemoteProxy==");
 		Debug.Log ("MsgName: " + msgName + ", data: " + data);
-		// RPCMode.All also runs the handler on the sender, so every message is processed on both
-		// devices; each handler must tolerate running locally as well as remotely.
-		GetComponent<NetworkView> ().RPC ("ReceiveOnRemoteProxy", RPCMode.All, msgName, data);
+		// RPCMode.Others: only the other device handles the message; the sender has already acted.
+		GetComponent<NetworkView> ().RPC ("ReceiveOnRemoteProxy", RPCMode.Others, msgName, data);
 	}
 
 	[RPC]
@@ -96,7 +95,7 @@ public class BTGameController : GameController{
 		}
 		Debug.Log ("==SendRemoteMessage==");
 		Debug.Log ("MsgName: " + msgName + ", data: " + data);
-		GetComponent<NetworkView> ().RPC ("ReceiveRemoteMessage", RPCMode.All, msgName, data);
+		GetComponent<NetworkView> ().RPC ("ReceiveRemoteMessage", RPCMode.Others, msgName, data);
 	}
 
 	[RPC]
@@ -168,9 +167,9 @@ public class BTGameController : GameController{
 		
 	private void NotifyOfOtherPlayerExit () {
 		Debug.Log ("Notify of other player exit called");
-		// The exit popup text is changed only while in play; in other states the notice is
-		// ignored.
-		if (this.gameState == GameState.InPlay) {
+		// The exiting phone paused first, which brought up this phone's pause menu: its text tells
+		// of the exit. In other states the notice is ignored.
+		if (this.gameState == GameState.Paused) {
 			UILabel text = GameObject.FindGameObjectWithTag ("PopupMsg").GetComponent<UILabel> ();
 			text.text = proxyController.playerName + " has exited the game...";
 			GameObject resumeBtn = GameObject.Find ("ResumeButton");
@@ -211,6 +210,8 @@ public class BTGameController : GameController{
 		base.StartGame ();
 		JSONObject gameData = new JSONObject (gameDuration);
 		uiManager.SetTimer (gameData ["timer"].f);
+		// The server made the ball; the client finds its copy for PlayCompleted and ResetStadium.
+		ball = GameObject.FindGameObjectWithTag ("ball");
 	}
 
 	protected override void SelectNextPlayer (string playerName, int countDown) {
@@ -226,10 +227,12 @@ public class BTGameController : GameController{
 	}
 
 	protected override void CountDownExhausted () {
-		base.CountDownExhausted ();
+		// Sent before the nextPlayer message that base sends, so the client ends on the server's
+		// choice of team.
 		if (Network.isServer) {
 			SendRemoteMessage (BTMessages.countDownExhausted);
 		}
+		base.CountDownExhausted ();
 	}
 
 	/// <summary>

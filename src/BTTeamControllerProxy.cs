@@ -28,8 +28,10 @@ public class BTTeamControllerProxy : BTTeamController {
 		data2.AddField ("attribID", attribID);
 		data2.AddField ("formationID", formationID);
 		data2.AddField ("teamJersey", teamJersey);
-		base.RequestRegisterTeam ();
+		// The client names and registers its team before the game starts, so the first turn's
+		// message finds that team under its final name.
 		SendMessageUpwards ("SendRemoteMessage", BTMessages.proxyTeamRegistered + '|' + data2.print ());
+		base.RequestRegisterTeam ();
 	}
 
 	protected string InstantiateRemoteTeam (JSONObject attributes) {

@@ -42,8 +42,8 @@ namespace UnityEngine
 		static void Frame()
 		{
 			Time.frameCount++;
-			Network.Poll();
 			RunStarts();
+			Network.Poll();
 			float scaled = FrameTime * Time.timeScale;
 			fixedAccumulator += scaled;
 			Time.deltaTime = Time.fixedDeltaTime;

@@ -14,6 +14,8 @@ namespace UnityEngine
 		public float angularDrag = 0.05f;
 		public Vector2 velocity;
 		public float angularVelocity;
+		// Moved only by its owner (a copy another phone drives): no forces, no collision response.
+		public bool isKinematic;
 		internal Vector2 force;
 
 		// The force acts over the next fixed step, as Unity's default ForceMode2D.Force does.
@@ -106,6 +108,9 @@ namespace UnityEngine
 				if (body == null) {
 					continue;
 				}
+				if (body.isKinematic) {
+					continue;
+				}
 				bodies.Add(body);
 				body.velocity += body.force * (dt / body.mass);
 				body.force = Vector2.zero;
@@ -187,7 +192,10 @@ namespace UnityEngine
 		// normal points from a to b.
 		static void Resolve(Rigidbody2D ra, Rigidbody2D rb, Vector2 normal, float depth)
 		{
-			float inverseA = ra == null ? 0 : 1f / ra.mass, inverseB = rb == null ? 0 : 1f / rb.mass;
+			float inverseA = ra == null || ra.isKinematic ? 0 : 1f / ra.mass, inverseB = rb == null || rb.isKinematic ? 0 : 1f / rb.mass;
+			if (inverseA + inverseB == 0) {
+				return;
+			}
 			Vector2 correction = normal * (depth / (inverseA + inverseB));
 			if (ra != null) {
 				ra.transform.position -= (Vector3)(correction * inverseA);

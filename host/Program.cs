@@ -31,6 +31,8 @@ public static class Program {
 			}
 		}
 		PlayerPrefs.UseFile (prefs);
+		// The leaderboard server's stand-in, unless one (another host's) already listens on the setting's port.
+		ChopUPServer.Start (new Uri (ChopUPProfileManager.serverUrl).Port);
 		Scenes.Register ();
 		TextReader input = script == null ? Console.In : new StreamReader (script);
 		new Thread (() => {

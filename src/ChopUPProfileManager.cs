@@ -24,8 +24,10 @@ public class ChopUPProfileManager : Singleton<ChopUPProfileManager> {
 	public void DoAfterFBLogin(FBResult response)
 	{
 		Debug.Log("FB login: " + response.Text);
-		// The player may have been on the server before the login, so the score goes up again.
-		StartCoroutine(UpdateScore(new Stats(UserProfile.GetUserName()).overallScore, false));
+		// The player may have been on the server before the login, so the score goes up again, and
+		// the rankings that come back fill a stats panel that is open.
+		if(FB.IsLoggedIn)
+			StartCoroutine(UpdateScore(new Stats(UserProfile.GetUserName()).overallScore, true));
 	}
 
 	public IEnumerator UpdateScore(int score, bool fetch)

@@ -14,6 +14,7 @@ public class PushManager : Singleton<PushManager>
 		// Tags the device with the publisher name from GameManager.
 		OneSignal.SendTag ("publisher", GameManager.publisher);
 		OneSignal.GetIdsAvailable (IdsAvailable);
+		StartCoroutine (delaySignIn ());
 	}
 
 	static void HandleNotification(string message, Dictionary<string, object> additionalData, bool isActive) 

@@ -27,6 +27,7 @@ public abstract class GameTest : IDisposable
 		GameManager.isBluetooth = GameManager.isServer = GameManager.isLeague = GameManager.isOnline = false;
 		TeamSelectController.selectedTeam = 0;
 		GameManager.PlayerTeamAttributes = GameManager.AITeamAttributes = null;
+		typeof(FB).GetProperty("IsLoggedIn").SetValue(null, false);
 	}
 
 	public void Dispose()

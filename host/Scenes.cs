@@ -176,7 +176,8 @@ public static class Scenes {
 		Button<ArrowControl> (ui, ">", "RightArrowControl").incrementer = 1;
 		Make ("PlayerName", ui, "PlayerName").AddComponent<UIInput> ();
 		Button<StartGameControl> (ui, "Play", null, "tmselect_playbtn").lockedNotPopup = Prefab ("LockedPopup", popup => {
-			Label ("Message", popup, "This team is locked. Unlock it with coins?", "PopupMsg");
+			// Untagged: the store finds the notification popup's label by its tag PopupMsg while this one closes.
+			Label ("Message", popup, "This team is locked. Unlock it with coins?");
 			Button<IndirectUnlockItemControl> (popup, "Unlock");
 			Button<CancelControl> (popup, "Cancel");
 		});

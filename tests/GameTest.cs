@@ -1,4 +1,5 @@
 using System;
+using Soomla.Store;
 using UnityEngine;
 using Xunit;
 
@@ -21,6 +22,9 @@ public abstract class GameTest : IDisposable
 	protected GameTest()
 	{
 		Engine.Reset();
+		// The store keeps its balances: take back the coins and goods a test gave or bought.
+		StoreInfo.Goods.ForEach(good => StoreInventory.TakeItem(good.ItemId, int.MaxValue));
+		StoreInfo.Currencies.ForEach(currency => StoreInventory.TakeItem(currency.ItemId, int.MaxValue));
 		PlayerPrefs.DeleteAll();
 		Debug.errors.Clear();
 		GameManager.settings = new Settings();

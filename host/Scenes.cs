@@ -16,6 +16,7 @@ public static class Scenes {
 		{ "SettingsScene", SettingsScene },
 		{ "Credits", Credits },
 		{ "GameScene", GameScene },
+		{ "LeagueScene", LeagueScene },
 		{ "BluetoothLobby", BluetoothLobby },
 		{ "BTGameScene", BTGameScene },
 	};
@@ -200,6 +201,21 @@ public static class Scenes {
 
 	static void Credits (GameObject ui) {
 		Label ("CreditsText", ui, "TableSoccer by EvviLia");
+		Button<TMBackButton> (ui, "Back");
+		Fader (ui);
+	}
+
+	static void LeagueScene (GameObject ui) {
+		LeagueController league = Make ("LeagueController", null, "LeagueController").AddComponent<LeagueController> ();
+		league.LeagueTable = Make ("LeagueTable", ui);
+		league.LeagueTable.AddComponent<UIGrid> ();
+		league.LeagueRowPrefab = Prefab ("LeagueRow", row => {
+			row.tag = "LeagueRow";
+			foreach (string column in new[] { "PlayerName", "LBGamesPlayed", "LBWins", "LBDraws", "LBLosses", "LB_GS", "LB_GC", "LB_GD", "LBPoints" }) {
+				Label (column, row, string.Empty);
+			}
+		});
+		Button<LeaguePlayControl> (ui, "Play");
 		Button<TMBackButton> (ui, "Back");
 		Fader (ui);
 	}

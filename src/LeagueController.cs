@@ -27,6 +27,8 @@ public class LeagueController : MonoBehaviour {
 
 	void Awake()
 	{
+		// After a restart League opens here without team select, which is what loads TeamList.
+		TeamList.LoadTeamList();
 		// One row per team; each row is filled from PlayerPrefs in FetchLeagueStatsAndMatchupData.
 		GamesPlayed = new int[TeamList.GetLength()][];
 		LoadTournamentStats();

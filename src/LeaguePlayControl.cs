@@ -23,7 +23,10 @@ public class LeaguePlayControl : MonoBehaviour {
 		LeagueController.matchups[1] = leagueController.GenerateNewMatchup();
 		LeagueController.matchups[2] = leagueController.GenerateNewMatchup();
 
-		// The game scene reads the computer team from GameManager, so it is set before loading.
+		// The game scene reads both teams from GameManager, so they are set before loading; after a
+		// restart only the saved league player tells the player's own side.
+		GameManager.PlayerTeamAttributes = TeamList.GetTeam(LeaguePlayer.GetID());
+		GameManager.PlayerTeamAttributes.teamName = LeaguePlayer.GetTeamName();
 		GameManager.AITeamAttributes = TeamList.GetTeam(team2ID);
 		GameManager.LoadScene("GameScene");
 	}

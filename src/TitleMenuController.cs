@@ -12,6 +12,7 @@ public class TitleMenuController : MonoBehaviour {
 		// Uses this object's AudioSource clip and volume, so that component must be attached.
 		GameManager.MusicPlayer = AudioManager.Instance.PlayMusic(gameObject.GetComponent<AudioSource>().clip, gameObject.GetComponent<AudioSource>().volume);
 		UserProfile.LoadData();
+		LeaguePlayer.LoadData();
 		Debug.Log("Android JNI Helper Debug: true");
 		AndroidJNIHelper.debug = true;
 	}

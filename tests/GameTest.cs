@@ -21,17 +21,26 @@ public abstract class GameTest : IDisposable
 
 	protected GameTest()
 	{
-		Engine.Reset();
-		// The store keeps its balances: take back the coins and goods a test gave or bought.
-		StoreInfo.Goods.ForEach(good => StoreInventory.TakeItem(good.ItemId, int.MaxValue));
-		StoreInfo.Currencies.ForEach(currency => StoreInventory.TakeItem(currency.ItemId, int.MaxValue));
 		PlayerPrefs.DeleteAll();
 		Debug.errors.Clear();
+		Restart();
+	}
+
+	/// <summary>A new start of the program: engine and statics as a new process has them, the preferences kept.</summary>
+	protected static void Restart()
+	{
+		Engine.Reset();
 		GameManager.settings = new Settings();
 		GameManager.isBluetooth = GameManager.isServer = GameManager.isLeague = GameManager.isOnline = false;
 		TeamSelectController.selectedTeam = 0;
 		GameManager.PlayerTeamAttributes = GameManager.AITeamAttributes = null;
+		TeamList.teams = null;
+		LeaguePlayer.SetID(0);
+		LeaguePlayer.SetTeamName(null);
 		typeof(FB).GetProperty("IsLoggedIn").SetValue(null, false);
+		// The store keeps its balances in memory: take back the coins and goods a test gave or bought.
+		StoreInfo.Goods.ForEach(good => StoreInventory.TakeItem(good.ItemId, int.MaxValue));
+		StoreInfo.Currencies.ForEach(currency => StoreInventory.TakeItem(currency.ItemId, int.MaxValue));
 	}
 
 	public void Dispose()

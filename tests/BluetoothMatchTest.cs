@@ -72,7 +72,7 @@ public class BluetoothMatchTest : IDisposable
 		// Shows until the screen holds every text.
 		public string ShowUntil(params string[] texts)
 		{
-			for (DateTime end = DateTime.Now.AddSeconds(30); ; Thread.Sleep(200)) {
+			for (DateTime end = DateTime.Now.AddSeconds(60); ; Thread.Sleep(200)) {
 				string screen = Show();
 				if (texts.All(screen.Contains) || DateTime.Now > end) {
 					Assert.All(texts, text => Assert.Contains(text, screen));

@@ -227,13 +227,8 @@ public static class Scenes {
 	static void GameScene (GameObject ui) {
 		GameObject[] goals = Pitch ("goal", "goal");
 		GameObject game = Match<GameControllerImpl> (ui);
-		TeamController human = Make ("HumanTeam", game).AddComponent<TeamControllerImpl> ();
-		TeamController computer = Make ("ComputerTeam", game).AddComponent<AITeamController> ();
-		foreach (TeamController team in new[] { human, computer }) {
-			team.goal = goals[team == human ? 0 : 1];
-			team.playerPrefab = playerPrefab;
-			team.shotLinePrefab = shotLinePrefab;
-		}
+		Team<TeamControllerImpl> ("HumanTeam", game).goal = goals[0];
+		Team<AITeamController> ("ComputerTeam", game).goal = goals[1];
 		Tutorial ();
 		Fader (ui);
 	}
@@ -257,15 +252,18 @@ public static class Scenes {
 		Pitch ("goal1", "goal2");
 		GameObject game = Match<BTGameController> (ui);
 		game.AddComponent<NetworkView> ();
-		BTTeamController own = Make ("BTTeamController", game).AddComponent<BTTeamController> ();
-		BTTeamController proxy = Make ("BTTeamControllerProxy", game).AddComponent<BTTeamControllerProxy> ();
-		foreach (BTTeamController team in new[] { own, proxy }) {
-			team.playerPrefab = playerPrefab;
-			team.shotLinePrefab = shotLinePrefab;
-		}
+		Team<BTTeamController> ("BTTeamController", game);
 		// The game controller turns it on when it starts.
-		proxy.enabled = false;
+		Team<BTTeamControllerProxy> ("BTTeamControllerProxy", game).enabled = false;
 		Fader (ui);
+	}
+
+	// A team under the game controller, with the counter and shot line prefabs.
+	static T Team<T> (string name, GameObject game) where T : TeamController {
+		T team = Make (name, game).AddComponent<T> ();
+		team.playerPrefab = playerPrefab;
+		team.shotLinePrefab = shotLinePrefab;
+		return team;
 	}
 
 	// The pitch, its walls and the two goals (left, right) with their tags.

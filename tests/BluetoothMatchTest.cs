@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Threading;
 using Xunit;
 
@@ -97,10 +95,7 @@ public class BluetoothMatchTest : IDisposable
 
 	public BluetoothMatchTest()
 	{
-		TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-		free.Start();
-		int port = ((IPEndPoint)free.LocalEndpoint).Port;
-		free.Stop();
+		int port = GameTest.FreePort();
 		// Only the hosting phone's time limit counts: it sends the match clock to the other.
 		ann = new Phone("Ann", port, 45);
 		bob = new Phone("Bob", port, 300);

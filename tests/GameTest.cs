@@ -1,4 +1,6 @@
 using System;
+using System.Net;
+using System.Net.Sockets;
 using Soomla.Store;
 using UnityEngine;
 using Xunit;
@@ -56,6 +58,16 @@ public abstract class GameTest : IDisposable
 			Program.Execute(command, ref frames);
 			Engine.Step(Math.Max(1, frames));
 		}
+	}
+
+	/// <summary>A loopback port nothing listens on, for a server a test starts.</summary>
+	internal static int FreePort()
+	{
+		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+		probe.Start();
+		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+		probe.Stop();
+		return port;
 	}
 
 	protected static void Load(string scene)

@@ -99,9 +99,6 @@ public static class Program {
 			return true;
 		}
 		switch (words[0]) {
-		case "load":
-			Application.LoadLevel (words[1]);
-			break;
 		case "click":
 			// As NGUI's camera does: OnClick to the object, then the button's delegates.
 			GameObject button = Named (words[1]);
@@ -141,7 +138,7 @@ public static class Program {
 		case "quit":
 			return false;
 		default:
-			Console.WriteLine ("commands: load Scene | click Name | type Name text | slide Name value | press x y | drag x y | release | key Escape | wait seconds | show | quit");
+			Console.WriteLine ("commands: click Name | type Name text | slide Name value | press x y | drag x y | release | key Escape | wait seconds | show | quit");
 			break;
 		}
 		return true;

@@ -139,7 +139,6 @@ public static class Scenes {
 		Label ("CoinBalance", ui, string.Empty).gameObject.AddComponent<CoinBalanceListener> ();
 		Button<NewGameControl> (ui, "New Game");
 		Button<OnlineGameControl> (ui, "Online Game");
-		Button<MultiplayerGameControl> (ui, "Multiplayer");
 		menu.BluetoothButton = Button<BluetoothGameControl> (ui, "Bluetooth Game").gameObject;
 		menu.BluetoothButton.GetComponent<BluetoothGameControl> ().NotificationPopup = notificationPopup;
 		Button<LeagueGamesControl> (ui, "League");

@@ -70,10 +70,11 @@ public abstract class GameTest : IDisposable
 		return port;
 	}
 
+	/// <summary>Loads a scene as the start loads the title: one frame builds it, the next starts it.</summary>
 	protected static void Load(string scene)
 	{
-		Do("load " + scene);
-		Engine.Step();
+		Application.LoadLevel(scene);
+		Engine.Step(2);
 	}
 
 	protected static T Find<T>(string name) where T : Component

@@ -186,7 +186,7 @@ public class AITeamController : TeamControllerImpl
 
         //  this time load entirely from AI Player attributes, regardless
         player.GetComponent<Rigidbody2D>().mass = GameManager.AITeamAttributes.GetAttributeValue("weight");
-        forceMultiplier = (int)(forceMultiplier * GameManager.AITeamAttributes.GetAttributeValue("power"));
+        forceMultiplier = (int)(baseForceMultiplier * GameManager.AITeamAttributes.GetAttributeValue("power"));
         player.GetComponent<Rigidbody2D>().drag = GameManager.AITeamAttributes.GetAttributeValue("friction");
         // Higher spin gives lower angular drag. For example, spin 2 gives angular drag 3.
         player.GetComponent<Rigidbody2D>().angularDrag = 5 - GameManager.AITeamAttributes.GetAttributeValue("spin");

@@ -86,7 +86,7 @@ public class BTTeamController : TeamControllerImpl {
 	// Update is called once per frame
 	new void FixedUpdate () {
 		if (myTurn) {
-			if(!teamHasFocus && Input.GetMouseButtonDown(0)) {
+			if(!teamHasFocus && (Input.GetMouseButtonDown(0) || pressPending)) {
 				Vector2 touchPos = GameManager.GetTouchPosition2D(Input.mousePosition);
 				if(SelectPlayer(touchPos)) {
 					teamHasFocus = true;
@@ -146,6 +146,7 @@ public class BTTeamController : TeamControllerImpl {
 				teamHasFocus = false;
 			}
 		}
+		pressPending = false;
 	}
 
 	private void SendPlayToProxy (Vector3 position, Vector2 force) {
@@ -190,9 +191,8 @@ public class BTTeamController : TeamControllerImpl {
 
 	protected override void LoadPlayerAttributes (GameObject player) {
 		player.GetComponent<Rigidbody2D> ().mass = GameManager.PlayerTeamAttributes.GetAttributeValue ("weight");
-		// Multiplies the team's forceMultiplier once per player, so with 5 players and power 1.2
-		// it grows by 1.2^5; the cast truncates each step.
-		forceMultiplier = (int)(forceMultiplier * GameManager.PlayerTeamAttributes.GetAttributeValue ("power"));
+		// Scales the team's own multiplier, so loading each player gives the same value.
+		forceMultiplier = (int)(baseForceMultiplier * GameManager.PlayerTeamAttributes.GetAttributeValue ("power"));
 		player.GetComponent<Rigidbody2D> ().drag = GameManager.PlayerTeamAttributes.GetAttributeValue ("friction");
 		// Spin is subtracted from 5, so a higher spin value lowers angular drag.
 		player.GetComponent<Rigidbody2D> ().angularDrag = 5.0f - GameManager.PlayerTeamAttributes.GetAttributeValue ("spin");

@@ -79,7 +79,7 @@ public class BTTeamControllerProxy : BTTeamController {
 
 	protected void LoadRemotePlayerAttributes (GameObject player, JSONObject attributes) {
 		player.GetComponent<Rigidbody2D> ().mass = Team.GetAttributeValue ("weight", attributes ["weight"].f);
-		forceMultiplier = (int)(forceMultiplier * Team.GetAttributeValue ("power", attributes ["power"].f));
+		forceMultiplier = (int)(baseForceMultiplier * Team.GetAttributeValue ("power", attributes ["power"].f));
 		player.GetComponent<Rigidbody2D> ().drag = Team.GetAttributeValue ("friction", attributes ["friction"].f);
 		player.GetComponent<Rigidbody2D> ().angularDrag = 5.0f - Team.GetAttributeValue ("spin", attributes ["spin"].f);
 	}

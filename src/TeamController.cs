@@ -18,6 +18,8 @@ public abstract class TeamController : MonoBehaviour {
 	/// </summary>
 	public int forceMultiplier = 200;
     public int maxForce = 5;
+	// forceMultiplier as set on the team, before its power scales it.
+	protected int baseForceMultiplier;
 	[HideInInspector]
 	public GameObject[] players;
 	public GameObject goal;
@@ -55,9 +57,13 @@ public abstract class TeamController : MonoBehaviour {
 
 	protected Vector3 lastTouchPos = (Vector3) Vector2.zero;
 
+	// A press lasts one frame, and that frame may run no physics step: it is kept for the next one.
+	protected bool pressPending;
+
 	void Awake() {
 		// Bit mask for the Players layer, used by SelectPlayer.
 		playerMask = 1 << LayerMask.NameToLayer("Players");
+		baseForceMultiplier = forceMultiplier;
 		
 		gameController = GameObject.FindGameObjectWithTag("GameController").GetComponent<GameController>();
 	}
@@ -72,11 +78,17 @@ public abstract class TeamController : MonoBehaviour {
 		target = currPlayer.GetComponent<PlayerController>().ControlTarget(true);
 	}
 
+	void Update () {
+		if (myTurn && Input.GetMouseButtonDown(0)) {
+			pressPending = true;
+		}
+	}
+
 	void FixedUpdate () {
 		if (myTurn) {
 			// Each physics step moves through the touch states: pressing on an own counter takes
 			// focus, holding aims, and releasing shoots or cancels.
-			if (!teamHasFocus && Input.GetMouseButtonDown(0)) {
+			if (!teamHasFocus && (Input.GetMouseButtonDown(0) || pressPending)) {
 				Vector2 touchVector = GameManager.GetTouchPosition2D(Input.mousePosition);
 				
 				if (SelectPlayer(touchVector)) {
@@ -138,6 +150,7 @@ public abstract class TeamController : MonoBehaviour {
 				teamHasFocus = false;
 			}			
 		}	
+		pressPending = false;
 	}
 
 	public void ResetPlayers() {

@@ -29,7 +29,7 @@ public class TeamControllerImpl : TeamController {
 
 	protected override void LoadPlayerAttributes (GameObject player) {
 		player.GetComponent<Rigidbody2D> ().mass = GameManager.PlayerTeamAttributes.GetAttributeValue ("weight");
-		forceMultiplier = (int)(forceMultiplier * GameManager.PlayerTeamAttributes.GetAttributeValue ("power"));
+		forceMultiplier = (int)(baseForceMultiplier * GameManager.PlayerTeamAttributes.GetAttributeValue ("power"));
 		player.GetComponent<Rigidbody2D> ().drag = GameManager.PlayerTeamAttributes.GetAttributeValue ("friction");
 		player.GetComponent<Rigidbody2D> ().angularDrag = 5.0f - GameManager.PlayerTeamAttributes.GetAttributeValue ("spin");
 	}

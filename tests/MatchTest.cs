@@ -66,6 +66,9 @@ public class MatchTest : GameTest
 		Assert.Equal(new Vector3(7, 0, 0), Counter(computer, "Keeper").transform.position);
 		Assert.True(human.myTurn);
 		Assert.False(computer.myTurn);
+		// Each team's power scales its kick once, however many counters it has.
+		Assert.Equal((int)(200 * GameManager.PlayerTeamAttributes.GetAttributeValue("power")), human.forceMultiplier);
+		Assert.Equal((int)(200 * GameManager.AITeamAttributes.GetAttributeValue("power")), computer.forceMultiplier);
 
 		Do("wait 1.5");
 		Assert.Equal(GameState.InPlay, game.gameState);
@@ -95,6 +98,22 @@ public class MatchTest : GameTest
 		RunUntil(() => Text("NextPlay") == "Next Play: " + computer.playerName, 20);
 		Assert.True(Ball.GetComponent<Rigidbody2D>().velocity.magnitude <= 0.05f);
 		Assert.False(human.myTurn);
+	}
+
+	[Fact]
+	public void APressOnAFrameWithoutAPhysicsStepSelectsAtTheNextStep()
+	{
+		Do("wait 2");
+		// At half speed two frames share a physics step, as on a phone that draws faster than
+		// its physics runs.
+		Time.timeScale = 0.5f;
+		for (float step = Time.fixedTime; Time.fixedTime == step; ) {
+			Engine.Step();
+		}
+		Do("press -2 1.5");
+		Engine.Step();
+		Assert.True(human.teamHasFocus);
+		Assert.Equal(Counter(human, "LeftAttack").transform.position, GameObject.FindGameObjectWithTag("target").transform.position);
 	}
 
 	[Fact]

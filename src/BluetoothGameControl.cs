@@ -26,7 +26,7 @@ public class BluetoothGameControl : MonoBehaviour {
 			UILabel label = GameObject.FindGameObjectWithTag("PopupMsg").GetComponent<UILabel>();
 			label.text = "You need at least 20 points to play a bluetooth game.";
 			TweenScale.Begin(popup, 0.5f, Vector3.one);
-			StartCoroutine(DismissPopup());
+			StartCoroutine(DismissPopup(popup));
 		}
 	}
 
@@ -38,7 +38,7 @@ public class BluetoothGameControl : MonoBehaviour {
 		GameManager.LoadScene("TeamSelect");
 	}
 
-	IEnumerator DismissPopup()	//Dismiss the notification popup after a certain time
+	IEnumerator DismissPopup(GameObject popup)	//Dismiss the notification popup after a certain time
 	{
 		yield return new WaitForSeconds(3f);
 		// The popup may have been destroyed during the wait.

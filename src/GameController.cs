@@ -347,7 +347,7 @@ public abstract class GameController : Singleton<GameController> {
 				
 
 				
-				BroadcastMessage("LostTurn",nextTeam.name);
+				BroadcastMessage("LostTurn",nextTeam.playerName);
 			    // The conceding team takes the next turn after the 5 s delay in DelayPlayerSwitch.
 			    StartCoroutine(DelayPlayerSwitch(lastTeam.playerName, GameManager.DefaultCountDown));
 			    

@@ -22,7 +22,7 @@ public class BTLobbyBackBtn : MonoBehaviour {
 	void Update () {
 		if(Application.platform == RuntimePlatform.Android) {
 			// Back button pressed
-			if (Input.GetKey(KeyCode.Escape)) {
+			if (Input.GetKeyDown(KeyCode.Escape)) {
 
 				// Re-implementation of onClick
 

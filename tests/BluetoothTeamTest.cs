@@ -58,3 +58,21 @@ public class BluetoothTeamTest : GameTest
 		Assert.True(ann.teamHasFocus);
 	}
 }
+
+/// <summary>The Bluetooth lobby on one phone: hosting, then leaving before another phone joins.</summary>
+public class BluetoothLobbyTest : GameTest
+{
+	[Fact]
+	public void LeavingAHostedLobbyForANewGameEndsTheLink()
+	{
+		Scenes.linkPort = FreePort();
+		Load("TitleScene");
+		Soomla.Store.StoreInventory.GiveItem("coins", 20);
+		Do("click BluetoothGameControl", "wait 0.1", "click StartGameControl", "wait 0.1", "click HostButton");
+		Assert.Equal("Waiting for the other phone...", Text("Status"));
+		Assert.True(Network.isServer);
+		Do("click BTLobbyBackBtn", "wait 0.1", "click TMBackButton", "wait 0.1", "click NewGameControl", "wait 0.5");
+		Assert.False(Network.isServer);
+		Assert.Equal("TeamSelect", Application.loadedLevelName);
+	}
+}

@@ -32,6 +32,7 @@ namespace UnityEngine
 	{
 		static bool held, down, up;
 		static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
+		static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
 
 		public static Vector3 mousePosition { get; private set; }
 
@@ -39,6 +40,7 @@ namespace UnityEngine
 		public static bool GetMouseButtonDown(int button) { return button == 0 && down; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && up; }
 		public static bool GetKey(KeyCode key) { return keys.Contains(key); }
+		public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
 
 		/// <summary>Host: the finger touches the screen at this pixel position.</summary>
 		public static void Press(Vector3 screenPosition)
@@ -65,7 +67,9 @@ namespace UnityEngine
 		public static void SetKey(KeyCode key, bool pressed)
 		{
 			if (pressed) {
-				keys.Add(key);
+				if (keys.Add(key)) {
+					keysDown.Add(key);
+				}
 			}
 			else {
 				keys.Remove(key);
@@ -76,6 +80,7 @@ namespace UnityEngine
 		{
 			down = false;
 			up = false;
+			keysDown.Clear();
 		}
 	}
 

@@ -19,9 +19,11 @@ public class CUConnectToFacebook : MonoBehaviour {
 
 	void DoAfterLogin(FBResult response)
 	{
-		// Login results go to the profile manager, then the button shrinks away.
+		// Login results go to the profile manager, then the button shrinks away unless the login was
+		// cancelled or failed.
 		ChopUPProfileManager.Instance.DoAfterFBLogin(response);
-		TweenScale.Begin(gameObject, 0.5f, Vector3.zero);
+		if(FB.IsLoggedIn)
+			TweenScale.Begin(gameObject, 0.5f, Vector3.zero);
 
 	}
 

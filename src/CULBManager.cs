@@ -140,8 +140,8 @@ public class CULBManager : MonoBehaviour {
 
 	string GetRank(int rankNum)
 	{
-		// Suffix comes from the last digit only, so 21 gives "21st" and 11 gives "11st".
-		int rank = rankNum%10;
+		// Suffix comes from the last digit, so 21 gives "21st"; 11 to 13 end in "th" like the teens.
+		int rank = rankNum%100/10 == 1 ? 0 : rankNum%10;
 		string sRank = string.Empty;
 		switch(rank)
 		{

@@ -10,7 +10,6 @@ public class CoinBalanceListener : MonoBehaviour
 	// Use this for initialization
 	void Start () {
        
-       StoreEvents.OnCurrencyBalanceChanged += onCurrencyBalanceChanged;
        coinBalance = GetComponent<UILabel>();
 
        coinBalance.text = StoreInventory.GetItemBalance(StoreInfo.Currencies[0].ItemId).ToString();
@@ -24,6 +23,8 @@ public class CoinBalanceListener : MonoBehaviour
 
     void OnEnable()
     {
+        // Subscribed on every enable, since OnDisable removes the handler.
+        StoreEvents.OnCurrencyBalanceChanged += onCurrencyBalanceChanged;
     }
 
     void OnDisable()

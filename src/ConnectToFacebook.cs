@@ -20,6 +20,9 @@ public class ConnectToFacebook : MonoBehaviour {
 	void DoAfterLogin(FBResult response)
 	{
 		ChopUPProfileManager.Instance.DoAfterFBLogin(response);
+		// A cancelled or failed login keeps the button for another try and publishes nothing.
+		if(!FB.IsLoggedIn)
+			return;
 		TweenScale.Begin(gameObject, 0.5f, Vector3.zero);
 		// The score is published only if the leaderboard already holds the player's stats.
 		if(lbManager.myStatsM!=null)

@@ -17,7 +17,7 @@ public class DynamicAdLoader : UnityEngine.MonoBehaviour {
         UnityEngine.WWW www = new UnityEngine.WWW(adUrl);
         yield return www;
         www.LoadImageIntoTexture(texture);
-        if(null!=texture) {
+        if(www.error == null && null!=texture) {
             texture.wrapMode = UnityEngine.TextureWrapMode.Repeat;
             
             // The rect is 1.25 times the texture's width. For example, a 200-pixel-wide image

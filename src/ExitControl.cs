@@ -20,7 +20,7 @@ public class ExitControl : MonoBehaviour {
 		// Polled every frame on Android, so the Back key also quits the app.
 		if (Application.platform == RuntimePlatform.Android){
 			// Check if Back is pressed.
-			if (Input.GetKey(KeyCode.Escape)){
+			if (Input.GetKeyDown(KeyCode.Escape)){
                HandleClickAction();
             }
 		}

@@ -54,7 +54,7 @@ public class LBManager : MonoBehaviour
 		Debug.Log(response.Text);
 		var dict = Facebook.MiniJSON.Json.Deserialize(response.Text) as Dictionary<string, object>;
 		object scores;		
-		if (dict.TryGetValue ("data", out scores))
+		if (dict != null && dict.TryGetValue ("data", out scores))
 		{								
 			// Each entry must carry "user" with "name" and a numeric "score"; a missing key
 			// throws.

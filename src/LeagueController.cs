@@ -54,12 +54,11 @@ public class LeagueController : MonoBehaviour {
 			// Row i holds how many times team i has met each team, defaulting to 0 for every team
 			// on first run.
 			GamesPlayed[i] = PlayerPrefsX.GetIntArray("GamesPlayedRow" + i, 0, TeamList.GetLength()); 
-			// A team never plays itself; -1 marks the diagonal so it always compares as the lowest
-			// count.
+			// A team never plays itself; -1 marks the diagonal, which GetNextOpponent never compares.
 			GamesPlayed[i][i] = -1;
 			if(LeaguePlayer.GetID() == i)
 			{
-				// The player's own team is stored without the prefix, so its shown name has no '.'
+				// The player's own team is stored without the prefix, so its shown name has nothing
 				// to strip.
 				LeagueStats.Add(new Stats(LeaguePlayer.GetTeamName()));
 			}
@@ -77,12 +76,12 @@ public class LeagueController : MonoBehaviour {
 		{
 			GameObject demoRow = NGUITools.AddChild(LeagueTable,LeagueRowPrefab);
 			UILabel playerName = demoRow.GetChildWithName("PlayerName").GetComponent<UILabel>();
-			// Names like "League.Reds" show as "Reds"; a name with no '.' is shown whole.
+			// Names like "League.Reds" show as "Reds"; any other name is shown whole, '.' and all.
 			string[] newName = LeagueStats[i].name.Split(new char[]{'.'});
-			if(newName.Length>1)
+			if(LeagueStats[i].name.StartsWith(prepend))
 				playerName.text = newName[1];
 			else
-				playerName.text = newName[0];
+				playerName.text = LeagueStats[i].name;
 
 
 			UILabel gamesPlayed = demoRow.GetChildWithName("LBGamesPlayed").GetComponent<UILabel>();
@@ -116,24 +115,25 @@ public class LeagueController : MonoBehaviour {
 	public int GetNextOpponent()
 	{
 		// Walks the player's row and returns the first opponent whose count is no higher than the
-		// next team's and still below maxNoOfGames.
+		// next opponent's and still below maxNoOfGames. The player's own team is no neighbour: the
+		// teams on either side of it compare with each other.
 		for(int i = 0; i < GamesPlayed[LeaguePlayer.GetID()].Length; i++)
 		{
+			int next = i+1 == LeaguePlayer.GetID() ? i+2 : i+1;
+			int previous = i-1 == LeaguePlayer.GetID() ? i-2 : i-1;
 			if(i == LeaguePlayer.GetID())
 				continue;
-			else if(i < GamesPlayed[LeaguePlayer.GetID()].Length - 1)
+			else if(next < GamesPlayed[LeaguePlayer.GetID()].Length)
 			{
-				if(GamesPlayed[LeaguePlayer.GetID()][i] <= GamesPlayed[LeaguePlayer.GetID()][i+1] 
-						&& LeaguePlayer.GetID() != i+1
+				if(GamesPlayed[LeaguePlayer.GetID()][i] <= GamesPlayed[LeaguePlayer.GetID()][next] 
 						&& GamesPlayed[LeaguePlayer.GetID()][i] < maxNoOfGames)
 					return i;
 			}
-			else if(i == GamesPlayed[LeaguePlayer.GetID()].Length - 1)
+			else
 			{
-				// The last team is only compared with the one before it, since it has no next
+				// The last opponent is only compared with the one before it, since it has no next
 				// neighbour.
-				if(GamesPlayed[LeaguePlayer.GetID()][i] < GamesPlayed[LeaguePlayer.GetID()][i-1]
-						&& LeaguePlayer.GetID() != i+1
+				if(GamesPlayed[LeaguePlayer.GetID()][i] < GamesPlayed[LeaguePlayer.GetID()][previous]
 						&& GamesPlayed[LeaguePlayer.GetID()][i] < maxNoOfGames)
 					return i;
 				// When no earlier team qualified, falls back to team 0 and then team 1 if either

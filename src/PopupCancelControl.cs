@@ -11,8 +11,8 @@ public class PopupCancelControl : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		popupName = transform.parent.gameObject.name;
-		// Finds the popup by name, so the first object with that name is the one closed.
-		Popup = GameObject.Find(popupName);
+		// The parent itself, since several popups of the same name may be open.
+		Popup = transform.parent.gameObject;
 	}
 
 	void OnClick()

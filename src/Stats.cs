@@ -55,8 +55,8 @@ public class Stats : System.IComparable< Stats >
 			losses = (int)j["losses"].f;
 			goalsScored = (int)j["goalsScored"].f;
 			goalsConceded = (int)j["goalsConceded"].f;
-			// For example, 4 wins and 1 draw load as 13.
-			overallScore = wins * 3 + draws * 1;
+			// Counted as UpdateStats counts it: 4 wins, 1 draw and 2 losses load as 9.
+			overallScore = wins * 3 + draws * 1 - losses * 2;
 		}
 	}		
 	

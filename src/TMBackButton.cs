@@ -24,9 +24,9 @@ public class TMBackButton : MonoBehaviour
 	
 	private void Update()
 	{
-        // Escape stands for the Android back key. GetKey stays true while it is held, so LoadScene
-        // can be called on several frames.
-        if (Application.platform == RuntimePlatform.Android && Input.GetKey(KeyCode.Escape))
+        // Escape stands for the Android back key. GetKeyDown is true on the frame it goes down
+        // only, so a held key loads the scene once.
+        if (Application.platform == RuntimePlatform.Android && Input.GetKeyDown(KeyCode.Escape))
             HandleClickAction();
     }
 }

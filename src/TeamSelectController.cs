@@ -98,7 +98,7 @@ public class TeamSelectController : MonoBehaviour
 		float rot = 0;
 		if(teamIcon != null)
 		{
-			rot = teamIcon.transform.rotation.z;
+			rot = teamIcon.transform.eulerAngles.z;
 			TweenScale.Begin(teamIcon, 0.25f, Vector3.zero);
 			// Destroyed after 0.5 seconds, letting the 0.25 second shrink finish.
 			Destroy(teamIcon, 0.5f);
@@ -166,10 +166,10 @@ public class TeamSelectController : MonoBehaviour
 	//choose a random opposing team; can be changed for leagues and tournaments
 	private Team GetRandomPlayerTeam(int ignore)
 	{
-		int playerSel = Random.Range(0, TeamList.GetLength()-1);
+		int playerSel = Random.Range(0, TeamList.GetLength());
 		// Draws again until the opponent differs from the player's team.
 		while(playerSel == ignore)
-			 playerSel = Random.Range(0, TeamList.GetLength()-1);
+			 playerSel = Random.Range(0, TeamList.GetLength());
 		return TeamList.GetTeam(playerSel);
 	}
 }

@@ -40,6 +40,7 @@ public abstract class GameTest : IDisposable
 		LeaguePlayer.SetID(0);
 		LeaguePlayer.SetTeamName(null);
 		typeof(FB).GetProperty("IsLoggedIn").SetValue(null, false);
+		FB.userCancels = OneSignal.offline = false;
 		// The store keeps its balances in memory: take back the coins and goods a test gave or bought.
 		StoreInfo.Goods.ForEach(good => StoreInventory.TakeItem(good.ItemId, int.MaxValue));
 		StoreInfo.Currencies.ForEach(currency => StoreInventory.TakeItem(currency.ItemId, int.MaxValue));

@@ -58,7 +58,13 @@ public class LeaderboardTest : GameTest
 		Load("TitleScene");
 		Do("click GoToLBControl2", "wait 0.6");
 		string[] stats = { "LBGamesPlayed", "LBWins", "LBDraws", "LBLosses", "LB_GS", "LB_GC", "LB_GD", "LBPoints" };
-		Assert.Equal(new[] { "3", "1", "1", "1", "4", "6", "-2", "4" }, stats.Select(Text));
+		Assert.Equal(new[] { "3", "1", "1", "1", "4", "6", "-2", "2" }, stats.Select(Text));
+		Assert.Equal(Vector3.one, Find<Transform>("CUConnectToFacebook").localScale);
+
+		// A cancelled sign-in keeps the button for another try.
+		FB.userCancels = true;
+		Do("click CUConnectToFacebook", "wait 0.6");
+		Assert.False(FB.IsLoggedIn);
 		Assert.Equal(Vector3.one, Find<Transform>("CUConnectToFacebook").localScale);
 
 		Do("click LBExitControl", "wait 2.1");
@@ -125,6 +131,14 @@ public class LeaderboardTest : GameTest
 		PlayerPrefs.SetString("PlayerName", "Bob");
 		Do("wait 10.5");
 		Assert.Equal("Ann", UserProfile.GetUserName());
+
+		// Offline the ids never come, and the delayed sign-in runs after ten seconds.
+		Restart();
+		OneSignal.offline = true;
+		Load("TitleScene");
+		PlayerPrefs.SetString("PlayerName", "Cy");
+		Do("wait 10.5");
+		Assert.Equal("Cy", UserProfile.GetUserName());
 	}
 
 	[Fact]

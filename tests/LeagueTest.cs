@@ -63,13 +63,16 @@ public class LeagueTest : GameTest
 	}
 
 	[Fact]
-	public void NextOpponentSkipsThePlayerFallsBackAtTheLastTeamAndEndsAtTwoGamesEach()
+	public void NextOpponentSkipsThePlayerComparesTheTeamsAroundItAndEndsAtTwoGamesEach()
 	{
 		// Player id, that player's games against each team, the next opponent.
 		object[][] cases = {
 			new object[] { 0, new[] { 0, 0, 0, 0, 0, 0 }, 1 },
 			new object[] { 0, new[] { 0, 2, 2, 2, 2, 1 }, 5 },
-			new object[] { 2, new[] { 1, 0, 0, 2, 2, 2 }, 0 },
+			new object[] { 2, new[] { 1, 0, 0, 2, 2, 2 }, 1 },
+			new object[] { 3, new[] { 2, 2, 1, 0, 2, 2 }, 2 },
+			new object[] { 4, new[] { 2, 2, 2, 2, 0, 1 }, 5 },
+			new object[] { 5, new[] { 2, 2, 2, 2, 1, 0 }, 4 },
 			new object[] { 3, new[] { 2, 2, 2, 0, 2, 2 }, -1 },
 		};
 		LeaguePlayer.SetTeamName("Ann");

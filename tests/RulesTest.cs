@@ -44,8 +44,8 @@ public class RulesTest : GameTest
 		Assert.Equal(1, read.losses);
 		Assert.Equal(5, read.goalsScored);
 		Assert.Equal(7, read.goalsConceded);
-		// Loaded stats count wins and draws only.
-		Assert.Equal(4, read.overallScore);
+		// Loaded stats count as UpdateStats does, the loss too.
+		Assert.Equal(2, read.overallScore);
 	}
 
 	[Fact]

@@ -57,6 +57,14 @@ public class StoreTest : GameTest
 
 		Do("click NewGameControl", "wait 0.1");
 		Assert.Equal("3", Text("CoinBalance"));
+
+		// Hidden and shown again, the label still follows the balance.
+		GameObject label = GameObject.Find("CoinBalance");
+		label.SetActive(false);
+		label.SetActive(true);
+		StoreInventory.GiveItem("coins", 1);
+		Do("wait 6.2");
+		Assert.Equal("4", Text("CoinBalance"));
 	}
 
 	[Fact]

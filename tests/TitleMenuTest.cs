@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -64,6 +65,9 @@ public class TitleMenuTest : GameTest
 		Assert.NotSame(GameManager.PlayerTeamAttributes, GameManager.AITeamAttributes);
 
 		Load("TeamSelect");
+		// The opponent is drawn from the other teams, the last one too.
+		TeamSelectController select = GameObject.FindGameObjectWithTag("SceneController").GetComponent<TeamSelectController>();
+		Assert.Contains(TeamList.GetTeam(TeamList.TEAM_ULTRA_INDEX), Enumerable.Range(0, 100).Select(i => select.GetAIPlayerTeam()));
 		Do("click StartGameControl", "wait 0.1");
 		Assert.Equal("Blue Team", GameManager.PlayerTeamAttributes.teamName);
 	}
@@ -126,11 +130,16 @@ public class TitleMenuTest : GameTest
 		Application.urlOpened = opened.Add;
 		try {
 			Do("click RateUsControl");
+			Find<PlatformManager>("PlatformManager").platform = Platforms.Nokia;
+			Do("click RateUsControl");
+			Find<PlatformManager>("PlatformManager").platform = Platforms.IPhone;
+			Do("click RateUsControl");
 		}
 		finally {
 			Application.urlOpened = before;
 		}
-		Assert.Equal(new[] { "http://play.google.com/store/apps/details?id=com.alvatec.tablesoccer" }, opened);
+		string play = "http://play.google.com/store/apps/details?id=com.alvatec.tablesoccer";
+		Assert.Equal(new[] { play, play, "iphone download link" }, opened);
 	}
 
 	[Fact]

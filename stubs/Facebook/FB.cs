@@ -45,8 +45,15 @@ public static class FB {
 		onInitComplete();
 	}
 
-	/// <summary>Signs the local user in and calls back with the session as JSON.</summary>
+	/// <summary>The user turns the sign-in dialog down (a test sets it).</summary>
+	public static bool userCancels;
+
+	/// <summary>Signs the local user in and calls back with the session as JSON, or with no session when the user cancels.</summary>
 	public static void Login(string scope, FacebookDelegate callback) {
+		if (userCancels) {
+			callback(new FBResult("{\"is_logged_in\":false,\"cancelled\":true}"));
+			return;
+		}
 		IsLoggedIn = true;
 		Dictionary<string, object> session = new Dictionary<string, object>();
 		session["is_logged_in"] = true;

@@ -20,8 +20,13 @@ public static class OneSignal {
 		tags[key] = value;
 	}
 
-	/// <summary>Calls back at once with this device's ids.</summary>
+	/// <summary>The device is offline, so the ids never arrive (a test sets it).</summary>
+	public static bool offline;
+
+	/// <summary>Calls back at once with this device's ids, unless offline.</summary>
 	public static void GetIdsAvailable(IdsAvailableCallback callback) {
-		callback(userId, pushToken);
+		if (!offline) {
+			callback(userId, pushToken);
+		}
 	}
 }

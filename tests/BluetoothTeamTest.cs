@@ -48,12 +48,7 @@ public class BluetoothTeamTest : GameTest
 	[Fact]
 	public void APressOnAFrameWithoutAPhysicsStepSelectsAtTheNextStep()
 	{
-		// Two frames to a physics step, as on a phone that draws faster than its physics runs.
-		Time.timeScale = 0.5f;
-		for (float step = Time.fixedTime; Time.fixedTime == step; ) {
-			Engine.Step();
-		}
-		Do("press -2 1.5");
+		PressBetweenPhysicsSteps("press -2 1.5");
 		Engine.Step();
 		Assert.True(ann.teamHasFocus);
 	}

@@ -78,6 +78,19 @@ public abstract class GameTest : IDisposable
 		Engine.Step(2);
 	}
 
+	/// <summary>
+	/// Presses on a frame that runs no physics step: at half speed two frames share a step, as on a
+	/// phone that draws faster than its physics runs. The frame after it has the step.
+	/// </summary>
+	protected static void PressBetweenPhysicsSteps(string press)
+	{
+		Time.timeScale = 0.5f;
+		for (float step = Time.fixedTime; Time.fixedTime == step; ) {
+			Engine.Step();
+		}
+		Do(press);
+	}
+
 	protected static T Find<T>(string name) where T : Component
 	{
 		GameObject go = GameObject.Find(name) ?? GameObject.Find(name + "(Clone)");

@@ -104,13 +104,7 @@ public class MatchTest : GameTest
 	public void APressOnAFrameWithoutAPhysicsStepSelectsAtTheNextStep()
 	{
 		Do("wait 2");
-		// At half speed two frames share a physics step, as on a phone that draws faster than
-		// its physics runs.
-		Time.timeScale = 0.5f;
-		for (float step = Time.fixedTime; Time.fixedTime == step; ) {
-			Engine.Step();
-		}
-		Do("press -2 1.5");
+		PressBetweenPhysicsSteps("press -2 1.5");
 		Engine.Step();
 		Assert.True(human.teamHasFocus);
 		Assert.Equal(Counter(human, "LeftAttack").transform.position, GameObject.FindGameObjectWithTag("target").transform.position);

@@ -16,7 +16,7 @@ public class BTGameController : GameController{
     {
 
         //play the music and keep reference to the source
-        GameManager.MusicPlayer = Singleton<AudioManager>.Instance.PlayMusic(audioSources[0].clip, audioSources[0].volume);
+        GameManager.MusicPlayer = Singleton<AudioManager>.Instance.PlayMusic(audioSources[(int)AudioLegend.Music].clip, audioSources[(int)AudioLegend.Music].volume);
 
         // Add consumable until BT-Game is over
         Soomla.Store.StoreInventory.TakeItem("bluetooth_play", 1);
@@ -250,7 +250,7 @@ public class BTGameController : GameController{
 		uiManager.UpdatePlayerScore (scoringTeam.playerName);
 		Camera.main.GetComponent<CameraControl> ().ShakeCamera (0.5f, 5.0f);
 		//Play the cheering sound if a goal was scored
-		GameManager.MusicPlayer = Singleton<AudioManager>.Instance.PlayVoiceOver (audioSources [4].clip, audioSources [4].volume);
+		GameManager.MusicPlayer = Singleton<AudioManager>.Instance.PlayVoiceOver (audioSources [(int)AudioLegend.Goal].clip, audioSources [(int)AudioLegend.Goal].volume);
 
 		StopCountDown ();
 

@@ -115,7 +115,7 @@ public abstract class GameController : Singleton<GameController> {
 	    
 	    Time.timeScale = 1f;
 	    StopCountDown();
-	    Singleton<AudioManager>.Instance.PlayVoiceOver(audioSources[3].clip, audioSources[3].volume);
+	    Singleton<AudioManager>.Instance.PlayVoiceOver(audioSources[(int)AudioLegend.GameOver].clip, audioSources[(int)AudioLegend.GameOver].volume);
 	    // An empty name matches no team, so every team's myTurn becomes false.
 	    BroadcastMessage("NextPlayerIs",string.Empty);
 		uiManager.HideUIPanel();
@@ -219,7 +219,7 @@ public abstract class GameController : Singleton<GameController> {
 	
 	protected virtual void StartGame() {
 		StartCoroutine("DoStartCoroutine");
-		GameManager.MusicPlayer = Singleton<AudioManager>.Instance.PlayVoiceOver(audioSources[1].clip, audioSources[1].volume);
+		GameManager.MusicPlayer = Singleton<AudioManager>.Instance.PlayVoiceOver(audioSources[(int)AudioLegend.StartGame].clip, audioSources[(int)AudioLegend.StartGame].volume);
 	}
 	
 	IEnumerator DoStartCoroutine() {
@@ -247,7 +247,7 @@ public abstract class GameController : Singleton<GameController> {
 	
 	IEnumerator DelayPlayerSwitch(string playerName, int countDown) {
 		yield return new WaitForSeconds(5f);
-		GameManager.MusicPlayer = Singleton<AudioManager>.Instance.PlayVoiceOver(audioSources[1].clip, audioSources[1].volume);
+		GameManager.MusicPlayer = Singleton<AudioManager>.Instance.PlayVoiceOver(audioSources[(int)AudioLegend.StartGame].clip, audioSources[(int)AudioLegend.StartGame].volume);
 		SelectNextPlayer(playerName, countDown);
 		yield return null;
 	}
@@ -274,7 +274,7 @@ public abstract class GameController : Singleton<GameController> {
 	}
 	
 	protected virtual void CountDownExhausted() {
-		GameManager.MusicPlayer = Singleton<AudioManager>.Instance.PlayVoiceOver(audioSources[1].clip, audioSources[1].volume);
+		GameManager.MusicPlayer = Singleton<AudioManager>.Instance.PlayVoiceOver(audioSources[(int)AudioLegend.StartGame].clip, audioSources[(int)AudioLegend.StartGame].volume);
 		// With two teams, the other team is the one whose name differs. The expiring team is told
 		// it lost its turn before the switch.
 		string nextTeam = teams.Find(team => team.playerName != currTeam).playerName;
@@ -335,7 +335,7 @@ public abstract class GameController : Singleton<GameController> {
 				team.Score++;
 				uiManager.UpdatePlayerScore(team.playerName);
 				Camera.main.GetComponent<CameraControl>().ShakeCamera(0.5f, 5f);
-				GameManager.MusicPlayer = Singleton<AudioManager>.Instance.PlayVoiceOver(audioSources[4].clip, audioSources[4].volume);
+				GameManager.MusicPlayer = Singleton<AudioManager>.Instance.PlayVoiceOver(audioSources[(int)AudioLegend.Goal].clip, audioSources[(int)AudioLegend.Goal].volume);
 			
 				StopCountDown();
 				

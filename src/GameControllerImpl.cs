@@ -7,7 +7,7 @@ using System.Collections.Generic;
 public class GameControllerImpl : GameController {
 
 	void Awake () {
-		GameManager.MusicPlayer = Singleton<AudioManager>.Instance.PlayMusic (audioSources[0].clip, audioSources[0].volume);
+		GameManager.MusicPlayer = Singleton<AudioManager>.Instance.PlayMusic (audioSources[(int)AudioLegend.Music].clip, audioSources[(int)AudioLegend.Music].volume);
 	}
 
 	void Start () {

@@ -112,12 +112,12 @@ public class CULBManager : MonoBehaviour {
 			TweenRotation.Begin(tableRow2, 0.5f, Quaternion.Euler(0,0,0));
 			yield return null;
 
-		}else if(ranking.Count < 5)
+		}else if(ranking.Count < limit)
 		{
 		}
 
 		// Shows at most five rows, the first numbered offset + 1.
-		for(int j = 0; j < 5 && j < ranking.Count; j++)
+		for(int j = 0; j < limit && j < ranking.Count; j++)
 		{
 			GameObject tableRow = NGUITools.AddChild(LBTable, LBTableRow);
 			LBTable.GetComponent<UITable>().Reposition();

@@ -106,7 +106,7 @@ public class LBManager : MonoBehaviour
 			TweenRotation.Begin(tr2, 0.5f, Quaternion.Euler(0, 0, 0));
 			yield return null;
 		}
-		else if(ranking.Count < 5) //display as many scores as player has in fb
+		else if(ranking.Count < limit) //display as many scores as player has in fb
 			limit = ranking.Count;
 		
 		for(int j=0; j<limit; j++)

@@ -54,7 +54,7 @@ public class Settings  {
 		{
 			musicOn = true;
 			soundFxOn = true;
-			difficulty = 1;
+			difficulty = DIFFICULTY_MIN;
 			// New installs start with the shortest match length.
 			timeLimit = TIME_LIMIT_MIN;
 			showTutorial = true;

@@ -19,22 +19,22 @@ public class TeamList
 		teams = new Team[6];
 		// Blue uses a fixed name, so it has a store item only if a good is named "Blue Team". The
 		// others take their names from store items, so the Team constructor can find them again.
-		teams[BLUE_TEAM_INDEX] = new Team(0, 1, 2, 2, 1, CreateGameObject("TeamSelect/BlueTeam"), 
+		teams[BLUE_TEAM_INDEX] = new Team(BLUE_TEAM_INDEX, 1, 2, 2, 1, CreateGameObject("TeamSelect/BlueTeam"), 
 			"Blue Team", new Color(0.28f, 0.69f, 0.86f));
 		
-		teams[GREEN_TEAM_INDEX] = new Team(1, 2, 1, 1, 2, CreateGameObject("TeamSelect/GreenTeam"), 
+		teams[GREEN_TEAM_INDEX] = new Team(GREEN_TEAM_INDEX, 2, 1, 1, 2, CreateGameObject("TeamSelect/GreenTeam"), 
 			((Soomla.Store.LifetimeVG)Soomla.Store.StoreInfo.GetItemByItemId("green_team")).Name, new Color(0.32f, 0.76f, 0.165f));
 		
-		teams[PURPLE_TEAM_INDEX] = new Team(2, 1, 2, 3, 0, CreateGameObject("TeamSelect/PurpleTeam"), 
+		teams[PURPLE_TEAM_INDEX] = new Team(PURPLE_TEAM_INDEX, 1, 2, 3, 0, CreateGameObject("TeamSelect/PurpleTeam"), 
 			((Soomla.Store.LifetimeVG)Soomla.Store.StoreInfo.GetItemByItemId("purple_team")).Name, new Color(0.88f, 0.13f, 0.94f));
 		
-		teams[RED_TEAM_INDEX] = new Team(3, 3, 3, 2, 1, CreateGameObject("TeamSelect/RedTeam"), 
+		teams[RED_TEAM_INDEX] = new Team(RED_TEAM_INDEX, 3, 3, 2, 1, CreateGameObject("TeamSelect/RedTeam"), 
 			((Soomla.Store.LifetimeVG)Soomla.Store.StoreInfo.GetItemByItemId("red_team")).Name, new Color(0.9f, 0.043f, 0.043f));		
 		
-		teams[ORANGE_TEAM_INDEX] = new Team(4, 4, 4, 2, 3, CreateGameObject("TeamSelect/OrangeTeam"), 
+		teams[ORANGE_TEAM_INDEX] = new Team(ORANGE_TEAM_INDEX, 4, 4, 2, 3, CreateGameObject("TeamSelect/OrangeTeam"), 
 			((Soomla.Store.LifetimeVG)Soomla.Store.StoreInfo.GetItemByItemId("orange_team")).Name, new Color(0.92f, 0.47f, 0.051f));
 		
-		teams[TEAM_ULTRA_INDEX] = new Team(5, 4, 5, 4, 4, CreateGameObject("TeamSelect/TeamUltra"), 
+		teams[TEAM_ULTRA_INDEX] = new Team(TEAM_ULTRA_INDEX, 4, 5, 4, 4, CreateGameObject("TeamSelect/TeamUltra"), 
 			((Soomla.Store.LifetimeVG)Soomla.Store.StoreInfo.GetItemByItemId("ultra_team")).Name, new Color(0.3f, 0.3f, 0.3f));
 	}
 	

@@ -106,7 +106,7 @@ public class BTTeamController : TeamControllerImpl {
 				}else {
 					Vector3 direction = tmpTarget - currPlayer.transform.position;
 					direction.Normalize();
-					dragLine.SetPosition(1, currPlayer.transform.position + (float)maxForce * direction);
+					dragLine.SetPosition(1, currPlayer.transform.position + maxForce * direction);
 				}
 				lastTouchPos = tmpTarget;
 			}else if(teamHasFocus && !Input.GetMouseButton(0)) {
@@ -212,7 +212,7 @@ public class BTTeamController : TeamControllerImpl {
 		formation = new Transform[childPos.Length];
 		int nextPos = 0;
 		foreach (GameObject child in childPos) {
-			formation[nextPos] = (Transform) Transform.Instantiate(child.transform); 
+			formation[nextPos] = Transform.Instantiate(child.transform); 
 			nextPos++;
 		}
 		// The formation template is removed after two seconds; the cloned transforms in formation

@@ -31,7 +31,7 @@ public class FBInviteControl : MonoBehaviour
 		Debug.Log(response.Text);
 		// The popup must exist before the tag lookup below, since its message label is found by
 		// the "PopupMsg" tag.
-		GameObject popup = (GameObject)Instantiate(NotPopup);
+		GameObject popup = Instantiate(NotPopup);
 		UILabel label = GameObject.FindGameObjectWithTag("PopupMsg").GetComponent< UILabel >();
 		label.text = "Friend invite has been successfully sent...";			
 		// Starts at zero scale so the tween grows it to full size.

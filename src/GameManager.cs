@@ -103,7 +103,7 @@ public class GameManager{
 
 	public static void UpdateStatsPanel(GameObject statsPanel, Stats myStats)
 	{
-		GameObject newStatsPanel =  (GameObject) GameObject.Instantiate(statsPanel);
+		GameObject newStatsPanel = GameObject.Instantiate(statsPanel);
 		// The panel's stats follow later profile name changes through this handler.
 		UserProfile.OnUpdate += myStats.UpdateName;
 		newStatsPanel.GetComponent<CULBManager>().myStatsM = myStats;

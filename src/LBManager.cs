@@ -62,7 +62,7 @@ public class LBManager : MonoBehaviour
 			{
 				var entry = (Dictionary<string, object>) score;
 				var user = (Dictionary<string, object>) entry["user"];				
-				string userName = ((string) user["name"]);					
+				string userName = (string) user["name"];					
 				int userScore = Convert.ToInt32(entry["score"]);	
 				GameManager.AddToRankings(new Stats(userName, userScore));								
 			}

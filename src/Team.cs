@@ -70,16 +70,16 @@ public class Team
 		switch(attribName)
 		{
 		case "weight":			
-			attributeValue = (float) weightScale / (float) maxRange;
+			attributeValue = (float) weightScale / maxRange;
 			break;
 		case "power":			
-			attributeValue = (float) powerScale / (float) maxRange;
+			attributeValue = (float) powerScale / maxRange;
 			break;
 		case "friction":			
-			attributeValue = (float) frictionScale / (float) maxRange;
+			attributeValue = (float) frictionScale / maxRange;
 			break;
 		case "spin":			
-			attributeValue = (float) spinScale / (float) maxRange;
+			attributeValue = (float) spinScale / maxRange;
 			break;
 		}	
 		return attributeValue;
@@ -96,19 +96,19 @@ public class Team
 		{
 		case "weight":			
 			attributeValue = minWeight + 
-				(maxWeight - minWeight) * (float) weightScale / (float) maxRange;			
+				(maxWeight - minWeight) * weightScale / maxRange;			
 			break;
 		case "friction":				
 			attributeValue = minFriction + 
-				(maxFriction - minFriction) * (float) frictionScale / (float) maxRange;		
+				(maxFriction - minFriction) * frictionScale / maxRange;		
 			break;
 		case "power":						
 			attributeValue = minPower + 
-				(maxPower - minPower) * (float) powerScale / (float) maxRange;
+				(maxPower - minPower) * powerScale / maxRange;
 			break;
 		case "spin":						
 			attributeValue = minSpin + 
-				(maxSpin - minSpin) * (float) spinScale / (float) maxRange;
+				(maxSpin - minSpin) * spinScale / maxRange;
 			break;
 		}	
 		return attributeValue;
@@ -124,19 +124,19 @@ public class Team
 		{
 		case "weight":			
 			attributeValue = minWeight + 
-				(maxWeight - minWeight) * (float) weight / (float) maxRange;			
+				(maxWeight - minWeight) * weight / maxRange;			
 			break;
 		case "friction":				
 			attributeValue = minFriction + 
-				(maxFriction - minFriction) * (float) weight / (float) maxRange;		
+				(maxFriction - minFriction) * weight / maxRange;		
 			break;
 		case "power":						
 			attributeValue = minPower + 
-				(maxPower - minPower) * (float) weight / (float) maxRange;
+				(maxPower - minPower) * weight / maxRange;
 			break;
 		case "spin":						
 			attributeValue = minSpin + 
-				(maxSpin - minSpin) * (float) weight / (float) maxRange;
+				(maxSpin - minSpin) * weight / maxRange;
 			break;
 		}	
 		return attributeValue;

@@ -55,7 +55,7 @@ public abstract class TeamController : MonoBehaviour {
 	
 	protected int playerMask;
 
-	protected Vector3 lastTouchPos = (Vector3) Vector2.zero;
+	protected Vector3 lastTouchPos = Vector2.zero;
 
 	// A press lasts one frame, and that frame may run no physics step: it is kept for the next one.
 	protected bool pressPending;

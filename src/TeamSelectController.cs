@@ -106,7 +106,7 @@ public class TeamSelectController : MonoBehaviour
 		TweenColor.Begin(teamNameLabel.gameObject, 0.25f, TeamList.GetTeam(selectedTeam).teamColor);
 		// Reset on every call before the coin price is added below, so the price never repeats.
 		teamNameLabel.text = TeamList.GetTeam(selectedTeam).teamName;
-		teamIcon = (GameObject) Instantiate(TeamList.GetTeam(selectedTeam).teamIcon, 
+		teamIcon = Instantiate(TeamList.GetTeam(selectedTeam).teamIcon, 
 			teamIconPos.position, Quaternion.identity);
 		teamIcon.transform.localScale = Vector3.zero;
 		teamIcon.transform.Rotate(new Vector3(0, 0, rot));

@@ -243,10 +243,8 @@ public class BTGameController : GameController{
 		JSONObject scoreData = new JSONObject (data);
 		string playerName = scoreData ["PlayerName"].str;
 		int countDown = (int)scoreData ["countDown"].f;
-		TeamController scoringTeam = teams.Find((TeamController player) => {
-			return player.playerName == playerName;
-		});
-		scoringTeam.Score = scoringTeam.Score + 1;
+		TeamController scoringTeam = teams.Find(player => player.playerName == playerName);
+		scoringTeam.Score++;
 		uiManager.UpdatePlayerScore (scoringTeam.playerName);
 		Camera.main.GetComponent<CameraControl> ().ShakeCamera (0.5f, 5.0f);
 		//Play the cheering sound if a goal was scored
@@ -258,9 +256,7 @@ public class BTGameController : GameController{
 		StartCoroutine("ResetStadium");
 		// With exactly two teams, the turn passes to the team that conceded, using the countdown
 		// sent by the server.
-		TeamController nextTeam = teams.Find((TeamController player) => {
-			return player.playerName != playerName;
-		});
+		TeamController nextTeam = teams.Find(player => player.playerName != playerName);
 		SelectNextPlayer(nextTeam.playerName, countDown);
 	}
 
@@ -274,9 +270,7 @@ public class BTGameController : GameController{
 		Vector3 position = new Vector3 (posX, posY, posZ);
 		// Position is matched exactly against player positions in ActivateTarget, so serialised
 		// coordinates must round-trip without loss.
-		BTTeamController remoteController = (BTTeamController)teams.Find((TeamController player) => {
-			return player.playerName == playerName;
-		});
+		BTTeamController remoteController = (BTTeamController)teams.Find(player => player.playerName == playerName);
 		remoteController.ActivateTarget (position, enable);
 	}
 

@@ -22,7 +22,7 @@ public class Singleton<T> : MonoBehaviour where T : MonoBehaviour
 				
 				if (instance == null)
 				{
-					instance = new GameObject() { name=string.Concat(typeof(T))+"Container" }.AddComponent(typeof(T)) as T;
+					instance = new GameObject() { name=typeof(T)+"Container" }.AddComponent(typeof(T)) as T;
 				}
 			}
 			

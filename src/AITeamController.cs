@@ -256,8 +256,6 @@ public class AITeamController : TeamControllerImpl
         // order ghost players by distance to ball
         foreach (var ghostPlayer in ghostPlayers)
         {
-            string id = ghostPlayer.GetComponent<PlayerController>().role;
-
             //  find unit vectors and severity of forces to apply in order to head ball in direction of target
             Vector2 originPoint = GameManager.ConvertTo2D(ghostPlayer.transform.position);
             Vector2 targetPoint = GameManager.ConvertTo2D(ghostBall.transform.position);

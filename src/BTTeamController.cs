@@ -54,10 +54,9 @@ public class BTTeamController : TeamControllerImpl {
 			players[i] = Network.Instantiate(playerPrefab, formation[i].position, 
 			                                 formation[i].rotation, 0) as GameObject;
 			LoadPlayerAttributes (players[i]);
-			GameController controller = gameController;
 			// Recolour to the alternate jersey when this team's kit matches the first registered
 			// team's kit.
-			if (!isServer && this != controller.teams [0] && controller.teams [0].teamJersey == teamJersey) {
+			if (!isServer && this != gameController.teams [0] && gameController.teams [0].teamJersey == teamJersey) {
 				teamJersey = teamJersey + "Alt";
 			}
 			players [i].GetComponent<PlayerController> ().LoadTeamSkin (teamJersey);
@@ -123,8 +122,7 @@ public class BTTeamController : TeamControllerImpl {
 					//all of the updates will not work correctly
 					Vector2 touchPos = GameManager.GetTouchPosition2D(Input.mousePosition);
 					Vector3 tmpTarget = new Vector3(touchPos.x, touchPos.y, 0);
-					Vector3 temp = currPlayer.transform.position - tmpTarget;
-					Vector2 forceToApplyToPlayer = GameManager.ConvertTo2D(temp);
+					Vector2 forceToApplyToPlayer = GameManager.ConvertTo2D(currPlayer.transform.position - tmpTarget);
 					if(forceToApplyToPlayer.magnitude > maxForce) {
 						forceToApplyToPlayer.Normalize();
 						forceToApplyToPlayer = forceToApplyToPlayer * maxForce;

@@ -51,10 +51,9 @@ public class BTTeamControllerProxy : BTTeamController {
 			players[i] = Network.Instantiate(playerPrefab, formation[i].position, 
 			                                 formation[i].rotation, 0) as GameObject;
 			LoadRemotePlayerAttributes (players[i], attributes);
-			GameController controller = gameController;
 			// Same jersey clash rule as the local team: when the kits match, the alternate is
 			// used.
-			if (this != controller.teams [0] && controller.teams [0].teamJersey == teamJersey) {
+			if (this != gameController.teams [0] && gameController.teams [0].teamJersey == teamJersey) {
 				teamJersey = teamJersey + "Alt";
 			}
 			players [i].GetComponent<PlayerController> ().LoadTeamSkin (teamJersey);

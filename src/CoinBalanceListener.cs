@@ -49,7 +49,7 @@ public class CoinBalanceListener : MonoBehaviour
 
         int numValue;
         // If the label is not a number, counting starts from zero.
-        bool parsed = int.TryParse(coinBalance.text, out numValue);
+        int.TryParse(coinBalance.text, out numValue);
 
         while (numValue < balance)
         {

@@ -342,14 +342,9 @@ public abstract class GameController : Singleton<GameController> {
 				uiManager.CelebrateGoal();
 				StartCoroutine("ResetStadium");
 				
-				TeamController lastTeam = teams.Find(player => player == teams[i]);
-				TeamController nextTeam = teams.Find(player => player != teams[i]);
-				
-
-				
-				BroadcastMessage("LostTurn",nextTeam.playerName);
+				BroadcastMessage("LostTurn",team.playerName);
 			    // The conceding team takes the next turn after the 5 s delay in DelayPlayerSwitch.
-			    StartCoroutine(DelayPlayerSwitch(lastTeam.playerName, GameManager.DefaultCountDown));
+			    StartCoroutine(DelayPlayerSwitch(teams[i].playerName, GameManager.DefaultCountDown));
 			    
 			    return team.playerName;
 			}

@@ -161,14 +161,14 @@ public class AITeamController : TeamControllerImpl
             // Every child renderer is assumed to carry a SpriteRenderer, whose sprite is cleared
             // to hide it.
             Renderer[] childRenderers = ghostPlayers[i].GetComponentsInChildren<Renderer>();
-            Renderer[] childRenderers2 = ghostOppPlayers[i].GetComponentsInChildren<Renderer>();
+            Renderer[] oppChildRenderers = ghostOppPlayers[i].GetComponentsInChildren<Renderer>();
 
             foreach (Renderer r in childRenderers)
             {
                 r.GetComponent<SpriteRenderer>().sprite = null;
             }
 
-            foreach (Renderer r in childRenderers2)
+            foreach (Renderer r in oppChildRenderers)
             {
                 r.GetComponent<SpriteRenderer>().sprite = null;
             }

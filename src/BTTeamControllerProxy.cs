@@ -18,19 +18,19 @@ public class BTTeamControllerProxy : BTTeamController {
 		int attribID = (int)playerData ["attribID"].f;
 		teamJersey = playerData ["teamJersey"].str;
 		teamAttributes = TeamList.GetTeam (attribID);
-		// Players must be instantiated before data2 reads the tag of the first player and the goal
+		// Players must be instantiated before teamData reads the tag of the first player and the goal
 		// tag.
 		string formationID = InstantiateRemoteTeam (playerData);
-		JSONObject data2 = new JSONObject (JSONObject.Type.OBJECT);
-		data2.AddField ("playerName", playerName);
-		data2.AddField ("playerTag", players[0].tag);
-		data2.AddField ("goalTag", goal.tag);
-		data2.AddField ("attribID", attribID);
-		data2.AddField ("formationID", formationID);
-		data2.AddField ("teamJersey", teamJersey);
+		JSONObject teamData = new JSONObject (JSONObject.Type.OBJECT);
+		teamData.AddField ("playerName", playerName);
+		teamData.AddField ("playerTag", players[0].tag);
+		teamData.AddField ("goalTag", goal.tag);
+		teamData.AddField ("attribID", attribID);
+		teamData.AddField ("formationID", formationID);
+		teamData.AddField ("teamJersey", teamJersey);
 		// The client names and registers its team before the game starts, so the first turn's
 		// message finds that team under its final name.
-		SendMessageUpwards ("SendRemoteMessage", BTMessages.proxyTeamRegistered + '|' + data2.print ());
+		SendMessageUpwards ("SendRemoteMessage", BTMessages.proxyTeamRegistered + '|' + teamData.print ());
 		base.RequestRegisterTeam ();
 	}
 

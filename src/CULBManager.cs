@@ -8,7 +8,7 @@ using System.Collections;
 public class CULBManager : MonoBehaviour {
 	[HideInInspector]
 	public const int limit = 5;
-	private int rankingText;
+	private int playerRank;
 	public GameObject LBTableRow;
 	private GameObject LBTable;
 	public GameObject FBButton;
@@ -22,12 +22,12 @@ public class CULBManager : MonoBehaviour {
 	{
 		// Subscribed in Awake and removed in OnDestroy so a destroyed panel gets no more score
 		// events.
-		ChopUPProfileManager.OnScoresFetched += ShowRankingkAndLB;
+		ChopUPProfileManager.OnScoresFetched += ShowRankingAndLB;
 	}
 
 	void OnDestroy()
 	{
-		ChopUPProfileManager.OnScoresFetched -= ShowRankingkAndLB; 
+		ChopUPProfileManager.OnScoresFetched -= ShowRankingAndLB; 
 	}
 
 	// Use this for initialization
@@ -47,14 +47,14 @@ public class CULBManager : MonoBehaviour {
 		}
 	}
 
-	public void ShowRankingkAndLB(JSONObject response)
+	public void ShowRankingAndLB(JSONObject response)
 	{
 		System.Collections.Generic.List<JSONObject> list = response["leaderboard"].list;
 		// An empty list keeps the old rankings and restores the previous offset.
 		if(list.Count>0)
 		{
 			GameManager.ClearRankings();
-			rankingText = (int)response["rank"].n;
+			playerRank = (int)response["rank"].n;
 			Debug.Log("list:"+list.ToString());
 			foreach(JSONObject row in list)
 			{
@@ -88,7 +88,7 @@ public class CULBManager : MonoBehaviour {
 
 		System.Collections.Generic.List<Stats> ranking = GameManager.GetRankings();
 		UILabel rankingLabel = gameObject.GetChildWithName("YourRank").GetComponent<UILabel>();
-		rankingLabel.text = "Your Ranking: " + GetRank(rankingText);
+		rankingLabel.text = "Your Ranking: " + GetRank(playerRank);
 
 		// With no rankings, two message rows are shown in place of scores.
 		if(ranking.Count == 0)

@@ -74,8 +74,8 @@ public class LeagueController : MonoBehaviour {
 		
 		for(int i = 0; i < TeamList.GetLength(); i++)
 		{
-			GameObject demoRow = NGUITools.AddChild(LeagueTable,LeagueRowPrefab);
-			UILabel playerName = demoRow.GetChildWithName("PlayerName").GetComponent<UILabel>();
+			GameObject leagueRow = NGUITools.AddChild(LeagueTable,LeagueRowPrefab);
+			UILabel playerName = leagueRow.GetChildWithName("PlayerName").GetComponent<UILabel>();
 			// Names like "League.Reds" show as "Reds"; any other name is shown whole, '.' and all.
 			string[] newName = LeagueStats[i].name.Split(new char[]{'.'});
 			if(LeagueStats[i].name.StartsWith(prepend))
@@ -84,29 +84,29 @@ public class LeagueController : MonoBehaviour {
 				playerName.text = LeagueStats[i].name;
 
 
-			UILabel gamesPlayed = demoRow.GetChildWithName("LBGamesPlayed").GetComponent<UILabel>();
+			UILabel gamesPlayed = leagueRow.GetChildWithName("LBGamesPlayed").GetComponent<UILabel>();
 			gamesPlayed.text = LeagueStats[i].gamesPlayed.ToString();
 
-			UILabel wins = demoRow.GetChildWithName("LBWins").GetComponent<UILabel>();
+			UILabel wins = leagueRow.GetChildWithName("LBWins").GetComponent<UILabel>();
 			wins.text = LeagueStats[i].wins.ToString();
 
-			UILabel draws = demoRow.GetChildWithName("LBDraws").GetComponent<UILabel>();
+			UILabel draws = leagueRow.GetChildWithName("LBDraws").GetComponent<UILabel>();
 			draws.text = LeagueStats[i].draws.ToString();
 
-			UILabel losses = demoRow.GetChildWithName("LBLosses").GetComponent<UILabel>();
+			UILabel losses = leagueRow.GetChildWithName("LBLosses").GetComponent<UILabel>();
 			losses.text = LeagueStats[i].losses.ToString();
 
-			UILabel  scored = demoRow.GetChildWithName("LB_GS").GetComponent<UILabel>();
+			UILabel  scored = leagueRow.GetChildWithName("LB_GS").GetComponent<UILabel>();
 			scored.text = LeagueStats[i].goalsScored.ToString();
 
-			UILabel  conceded = demoRow.GetChildWithName("LB_GC").GetComponent<UILabel>();
+			UILabel  conceded = leagueRow.GetChildWithName("LB_GC").GetComponent<UILabel>();
 			conceded.text = LeagueStats[i].goalsConceded.ToString();
 
-			UILabel  difference = demoRow.GetChildWithName("LB_GD").GetComponent<UILabel>();
+			UILabel  difference = leagueRow.GetChildWithName("LB_GD").GetComponent<UILabel>();
 			// Goal difference is derived, not stored: 5 scored and 7 conceded shows -2.
 			difference.text = (LeagueStats[i].goalsScored - LeagueStats[i].goalsConceded).ToString();
 
-			UILabel points = demoRow.GetChildWithName("LBPoints").GetComponent<UILabel>();
+			UILabel points = leagueRow.GetChildWithName("LBPoints").GetComponent<UILabel>();
 			points.text = LeagueStats[i].overallScore.ToString();
 			LeagueTable.GetComponent<UIGrid>().Reposition();
 		}

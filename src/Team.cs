@@ -117,26 +117,26 @@ public class Team
 	/// <summary>
 	/// Same mapping, but from a raw scale value instead of a team's field.
 	/// </summary>
-	public static float GetAttributeValue(string attribName, float weight)
+	public static float GetAttributeValue(string attribName, float scale)
 	{
 		float attributeValue = 0f;	
 		switch(attribName)
 		{
 		case "weight":			
 			attributeValue = minWeight + 
-				(maxWeight - minWeight) * weight / maxRange;			
+				(maxWeight - minWeight) * scale / maxRange;			
 			break;
 		case "friction":				
 			attributeValue = minFriction + 
-				(maxFriction - minFriction) * weight / maxRange;		
+				(maxFriction - minFriction) * scale / maxRange;		
 			break;
 		case "power":						
 			attributeValue = minPower + 
-				(maxPower - minPower) * weight / maxRange;
+				(maxPower - minPower) * scale / maxRange;
 			break;
 		case "spin":						
 			attributeValue = minSpin + 
-				(maxSpin - minSpin) * weight / maxRange;
+				(maxSpin - minSpin) * scale / maxRange;
 			break;
 		}	
 		return attributeValue;

@@ -91,7 +91,7 @@ public class LeaderboardTest : GameTest
 		CULBManager panel = Find<CULBManager>("GameStatsPanel");
 		panel.prevOffset = 0;
 		panel.offset = 5;
-		panel.ShowRankingkAndLB(new JSONObject("{\"rank\":0,\"leaderboard\":[]}"));
+		panel.ShowRankingAndLB(new JSONObject("{\"rank\":0,\"leaderboard\":[]}"));
 		Do("wait 2.1");
 		Assert.Equal(0, panel.offset);
 		Assert.Equal(new[] { "Zed", "Ann" }, Rows("2Name"));

@@ -290,10 +290,10 @@ public static class Scenes {
 	static GameObject Match<T> (GameObject ui) where T : GameController {
 		GameObject hud = Make ("HUD", ui);
 		GameObject game = Make ("GameController", null, "GameController");
-		string[] sounds = { "Music", "StartGame", "Penalty", "GameOver", "Goal" };
+		string[] sounds = Enum.GetNames (typeof (AudioLegend));
 		AudioSource[] sources = new AudioSource[sounds.Length];
 		for (int i = 0; i < sounds.Length; i++) {
-			sources[i] = Sound (Make (sounds[i], game), sounds[i], i == 0 ? 120f : 2f);
+			sources[i] = Sound (Make (sounds[i], game), sounds[i], i == (int)AudioLegend.Music ? 120f : 2f);
 		}
 		T controller = game.AddComponent<T> ();
 		controller.audioSources = sources;
